@@ -1,0 +1,220 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Unity's part of a run: loads a scene, steps the frame loop and carries out typed commands, one a line,
+/// returning what the screen shows.
+/// </summary>
+public class Session
+{
+	static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+
+	public Session(string scene, string prefsFile)
+	{
+		Host.Reset();
+		if (prefsFile != null)
+			PlayerPrefs.FilePath = prefsFile;
+		Scenes.Register();
+		SceneManager.LoadScene(scene);
+		Host.Frame(1f / 60f);
+	}
+
+	public string Execute(string line)
+	{
+		var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+			return string.Empty;
+		switch (words[0])
+		{
+			case "click":
+				Host.Click(Find(words[1]));
+				return string.Empty;
+			case "drag":
+				var target = Find(words[1]);
+				var delta = new Vector2(Number(words[2]), Number(words[3]));
+				Host.BeginDrag(target, Vector2.zero);
+				Host.Drag(target, delta, delta);
+				return string.Empty;
+			case "release":
+				Host.EndDrag(Find(words[1]), Vector2.zero);
+				return string.Empty;
+			case "wait":
+				Host.Run(Number(words[1]));
+				return string.Empty;
+			case "fps":
+				Application.targetFrameRate = (int)Number(words[1]);
+				return string.Empty;
+			case "screen":
+				return Screen();
+			case "inspect":
+				return Inspect(Find(words[1]));
+			case "menu":
+				return Menu(Find(words[1]), line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim());
+			case "call":
+				return Call(words);
+			case "quit":
+				Host.Quit();
+				return string.Empty;
+		}
+		return "unknown command: " + words[0] + "\n";
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, Invariant);
+	}
+
+	/// <summary>
+	/// An active object of that name is preferred; inactive ones are found too, for inspect.
+	/// </summary>
+	public static GameObject Find(string name)
+	{
+		GameObject found = null;
+		foreach (var go in Host.Objects)
+		{
+			if (go.name == name && (found == null || go.activeInHierarchy))
+				found = go;
+		}
+		if (found == null)
+			throw new ArgumentException("no object named " + name);
+		return found;
+	}
+
+	/// <summary>
+	/// The texts that are shown: active Text components with something written in them.
+	/// </summary>
+	public static string Screen()
+	{
+		var result = new StringBuilder();
+		foreach (var go in Host.Objects)
+		{
+			var text = go.GetComponent<Text>();
+			if (text != null && go.activeInHierarchy && !string.IsNullOrEmpty(text.text))
+				result.Append(go.name).Append(": ").Append(text.text).Append('\n');
+		}
+		return result.ToString();
+	}
+
+	public static string Inspect(GameObject go)
+	{
+		var result = new StringBuilder();
+		result.Append(go.name).Append(go.activeInHierarchy ? " (active)" : " (inactive)")
+			.Append(" position ").Append(go.transform.position).Append(" rotation ").Append(go.transform.eulerAngles).Append('\n');
+		foreach (var component in go.GetComponents<Component>())
+		{
+			result.Append("  ").Append(component.GetType().Name).Append(':');
+			for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+			{
+				foreach (var member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					object value;
+					if (member is FieldInfo)
+						value = ((FieldInfo)member).GetValue(component);
+					else if (member is PropertyInfo && ((PropertyInfo)member).GetIndexParameters().Length == 0)
+						value = Read((PropertyInfo)member, component);
+					else
+						continue;
+					if (value is string || (value != null && (value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().Namespace == "UnityEngine")))
+						result.Append(' ').Append(member.Name).Append('=').Append(Format(value));
+				}
+			}
+			result.Append('\n');
+		}
+		return result.ToString();
+	}
+
+	static object Read(PropertyInfo property, object target)
+	{
+		try
+		{
+			return property.GetValue(target);
+		}
+		catch (TargetInvocationException)
+		{
+			return null;
+		}
+	}
+
+	static string Format(object value)
+	{
+		var obj = value as UnityEngine.Object;
+		if (obj != null)
+			return obj ? obj.name : "null";
+		return value is IFormattable ? ((IFormattable)value).ToString(null, Invariant) : value.ToString();
+	}
+
+	static string Menu(GameObject go, string item)
+	{
+		foreach (var component in go.GetComponents<MonoBehaviour>())
+		{
+			foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				var menu = method.GetCustomAttribute<ContextMenu>();
+				if (menu != null && menu.menuItem == item)
+				{
+					method.Invoke(component, null);
+					return string.Empty;
+				}
+			}
+		}
+		return "no menu item " + item + "\n";
+	}
+
+	/// <summary>
+	/// call Object.Component.Method args..., or call Type.Method args... for a static method; the
+	/// arguments are converted to the parameter types, and a returned value is printed.
+	/// </summary>
+	static string Call(string[] words)
+	{
+		var parts = words[1].Split('.');
+		object target = null;
+		var type = typeof(Session).Assembly.GetType(parts[0]) ?? typeof(GameOverWindow).Assembly.GetType(parts[0]);
+		if (parts.Length == 3)
+		{
+			foreach (var component in Find(parts[0]).GetComponents<Component>())
+			{
+				if (component.GetType().Name == parts[1])
+					target = component;
+			}
+			type = target.GetType();
+		}
+		var name = parts[parts.Length - 1];
+		var args = new object[words.Length - 2];
+		foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance))
+		{
+			var parameters = method.GetParameters();
+			if (method.Name != name || parameters.Length != args.Length || method.IsStatic != (target == null))
+				continue;
+			for (int i = 0; i < args.Length; i++)
+				args[i] = Convert(words[i + 2], parameters[i].ParameterType);
+			var result = method.Invoke(target, args);
+			return result == null ? string.Empty : Format(result) + "\n";
+		}
+		return "no method " + words[1] + "\n";
+	}
+
+	static object Convert(string word, Type type)
+	{
+		if (type.IsEnum)
+			return Enum.Parse(type, word);
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			var go = Find(word);
+			return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+		}
+		if (typeof(Delegate).IsAssignableFrom(type))
+			return word == "null" ? null : Delegate.CreateDelegate(type, typeof(Session).GetMethod("Log", BindingFlags.Static | BindingFlags.NonPublic));
+		return System.Convert.ChangeType(word.Replace('_', ' '), type, Invariant);
+	}
+
+	static void Log()
+	{
+		Debug.Log("button pressed");
+	}
+}

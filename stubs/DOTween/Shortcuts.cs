@@ -1,0 +1,122 @@
+// Stand-in for DOTween's static API and extension methods (Demigiant DOTween): the calls the game makes.
+using System;
+using DG.Tweening.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+	public static class DOTween
+	{
+		public static Sequence Sequence()
+		{
+			return new Sequence();
+		}
+
+		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+		{
+			return new ValueTweener<float>(getter, setter, endValue, duration, delegate(float a, float b, float t) { return a + (b - a) * t; });
+		}
+	}
+
+	public static class DOVirtual
+	{
+		/// <summary>
+		/// An empty tween of the delay's length that calls back when it completes.
+		/// </summary>
+		public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+		{
+			var call = new Sequence();
+			call._duration = delay;
+			call._unscaled = ignoreTimeScale;
+			call._onComplete = callback;
+			return call;
+		}
+	}
+
+	public static class TweenExtensions
+	{
+		/// <summary>
+		/// Stops the tween for good; with complete it first jumps to its end values and calls OnComplete.
+		/// </summary>
+		public static void Kill(this Tween t, bool complete = false)
+		{
+			if (t._killed)
+				return;
+			if (complete)
+				t.Complete();
+			t._killed = true;
+		}
+
+		public static T Play<T>(this T t) where T : Tween
+		{
+			t._playing = true;
+			return t;
+		}
+
+		public static T Pause<T>(this T t) where T : Tween
+		{
+			t._playing = false;
+			return t;
+		}
+	}
+
+	public static class TweenSettingsExtensions
+	{
+		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+		{
+			t._onComplete = action;
+			return t;
+		}
+
+		public static Sequence Append(this Sequence s, Tween t)
+		{
+			s._lastStart = s._duration;
+			s.Insert(s._duration, t);
+			return s;
+		}
+
+		public static Sequence Join(this Sequence s, Tween t)
+		{
+			s.Insert(s._lastStart, t);
+			return s;
+		}
+	}
+
+	public static class ShortcutExtensions
+	{
+		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		{
+			return new ValueTweener<Vector3>(() => target.localPosition, x => target.localPosition = x, endValue, duration, delegate(Vector3 a, Vector3 b, float t)
+			{
+				var v = Vector3.Lerp(a, b, t);
+				return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
+			});
+		}
+
+		/// <summary>
+		/// Turns the shortest way (Fast) whatever the mode; the game uses only Fast.
+		/// </summary>
+		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+		{
+			return new ValueTweener<Quaternion>(() => target.localRotation, x => target.localRotation = x, Quaternion.Euler(endValue), duration, Quaternion.Slerp);
+		}
+	}
+
+	public static class DOTweenModuleUI
+	{
+		public static Tweener DOColor(this Image target, Color endValue, float duration)
+		{
+			return new ValueTweener<Color>(() => target.color, x => target.color = x, endValue, duration, Color.Lerp);
+		}
+
+		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+		{
+			return new ValueTweener<Vector2>(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, delegate(Vector2 a, Vector2 b, float t)
+			{
+				var v = a + (b - a) * t;
+				return snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
+			});
+		}
+	}
+}
