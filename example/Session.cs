@@ -71,10 +71,21 @@ public class Session
 	}
 
 	/// <summary>
-	/// An active object of that name is preferred; inactive ones are found too, for inspect.
+	/// An active object of that name is preferred; inactive ones are found too, for inspect. A path
+	/// "Parent/Child" picks a child of a named object.
 	/// </summary>
 	public static GameObject Find(string name)
 	{
+		var path = name.Split('/');
+		if (path.Length > 1)
+		{
+			var transform = Find(path[0]).transform;
+			for (int i = 1; i < path.Length && transform != null; i++)
+				transform = transform.Find(path[i]);
+			if (transform == null)
+				throw new ArgumentException("no object at " + name);
+			return transform.gameObject;
+		}
 		GameObject found = null;
 		foreach (var go in Host.Objects)
 		{
@@ -108,23 +119,33 @@ public class Session
 			.Append(" position ").Append(go.transform.position).Append(" rotation ").Append(go.transform.eulerAngles).Append('\n');
 		foreach (var component in go.GetComponents<Component>())
 		{
-			result.Append("  ").Append(component.GetType().Name).Append(':');
-			for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+			if (!(component is Transform))
+				result.Append("  ").Append(component.GetType().Name).Append(':').Append(Members(component, typeof(Component))).Append('\n');
+		}
+		return result.ToString();
+	}
+
+	/// <summary>
+	/// The public fields and properties of simple types, declared below the given base type; an
+	/// asset such as a material is shown with its own.
+	/// </summary>
+	static string Members(object target, Type stop)
+	{
+		var result = new StringBuilder();
+		for (var type = target.GetType(); type != stop && type != typeof(MonoBehaviour) && type != typeof(Behaviour); type = type.BaseType)
+		{
+			foreach (var member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
-				foreach (var member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-				{
-					object value;
-					if (member is FieldInfo)
-						value = ((FieldInfo)member).GetValue(component);
-					else if (member is PropertyInfo && ((PropertyInfo)member).GetIndexParameters().Length == 0)
-						value = Read((PropertyInfo)member, component);
-					else
-						continue;
-					if (value is string || (value != null && (value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().Namespace == "UnityEngine")))
-						result.Append(' ').Append(member.Name).Append('=').Append(Format(value));
-				}
+				object value;
+				if (member is FieldInfo)
+					value = ((FieldInfo)member).GetValue(target);
+				else if (member is PropertyInfo && ((PropertyInfo)member).GetIndexParameters().Length == 0)
+					value = Read((PropertyInfo)member, target);
+				else
+					continue;
+				if (value is string || (value != null && !value.GetType().IsArray && (value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().Namespace == "UnityEngine")))
+					result.Append(' ').Append(member.Name).Append('=').Append(Format(value));
 			}
-			result.Append('\n');
 		}
 		return result.ToString();
 	}
@@ -144,8 +165,10 @@ public class Session
 	static string Format(object value)
 	{
 		var obj = value as UnityEngine.Object;
-		if (obj != null)
+		if (obj is Component || obj is GameObject)
 			return obj ? obj.name : "null";
+		if (obj != null)
+			return obj.name + "{" + Members(obj, typeof(UnityEngine.Object)).Trim() + "}";
 		return value is IFormattable ? ((IFormattable)value).ToString(null, Invariant) : value.ToString();
 	}
 

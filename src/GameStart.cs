@@ -22,4 +22,12 @@ public class GameStart : MonoBehaviour
 		for (int i = 0; i < Screens.Length; i++)
 			Screens[i].Init();
 	}
+
+	/// <summary>
+	/// What is not saved at once, such as the equipped tank, is saved when the game quits.
+	/// </summary>
+	void OnApplicationQuit()
+	{
+		StaticData.Save();
+	}
 }
