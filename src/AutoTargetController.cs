@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's auto-aim: each physics step locks the nearest active target within the camera's
-/// AUTO_TARGET_ANGLE and aims at the point of it nearest to the camera's aim ray.
+/// AUTO_TARGET_ANGLE of where the camera looks, seen from above, and aims at the point of it nearest
+/// to the camera's line of sight at the target's height.
 /// </summary>
 public class AutoTargetController : MonoBehaviour
 {
@@ -42,6 +43,9 @@ public class AutoTargetController : MonoBehaviour
 			return;
 		}
 		Vector3 center = PlayerCurrentTarget.center;
+		origin.y = center.y;
+		forward.y = 0f;
+		forward.Normalize();
 		Vector3 point = origin + forward * Vector3.Dot(center - origin, forward);
 		Bounds bounds = PlayerCurrentTarget.bounds;
 		point = new Vector3(
@@ -72,7 +76,8 @@ public class AutoTargetController : MonoBehaviour
 				continue;
 			}
 			Vector3 toTarget = targets[i].center - origin;
-			if (Vector3.Angle(forward, toTarget) <= angle && toTarget.magnitude < distance)
+			toTarget.y = 0f;
+			if (Vector3.Angle(new Vector3(forward.x, 0f, forward.z), toTarget) <= angle && toTarget.magnitude < distance)
 			{
 				result = targets[i];
 				distance = toTarget.magnitude;

@@ -204,6 +204,7 @@ public class TankSoundManager : MonoBehaviour {
         var lastSound = LastSource;
         LastSource = CurrentSource;
         _lastSound = _currentSound;
+        _currentSound = to == SoundState.Stay ? StaySound : to == SoundState.Rotate ? RotateSound : MoveSound;
         _lastSoundVolume = LastSource.volume;
         CurrentSource = lastSound;
 

@@ -21,6 +21,7 @@ public static class Game
 
 	public static Session Start(string scene, string prefs = "{}")
 	{
+		Random.InitState(1);
 		PrefsFile = Path.GetTempFileName();
 		File.WriteAllText(PrefsFile, prefs);
 		return Restart(scene);

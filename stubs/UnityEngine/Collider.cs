@@ -113,12 +113,12 @@ namespace UnityEngine
 			get { return radius + suspensionDistance * (suspensionSpring.spring < 1000f ? 0f : 0.5f); }
 		}
 
-		/// <summary>Finds the ground below and returns how far the centre sits above it.</summary>
+		/// <summary>Finds the ground below and returns how far the centre sits above it; a disabled wheel is not grounded.</summary>
 		internal float UpdateGround(Collider[] colliders, Transform body)
 		{
 			RaycastHit hit;
 			var centre = transform.position;
-			_grounded = Physics.Cast(colliders, centre, 0f, Vector3.down, out hit, radius + suspensionDistance, -1, body);
+			_grounded = Physics.Cast(colliders, centre, 0f, Vector3.down, out hit, radius + suspensionDistance, -1, body) && enabled;
 			_groundY = hit.point.y;
 			return centre.y - _groundY;
 		}

@@ -106,8 +106,6 @@ namespace UnityEngine
 			var t = body.transform;
 			foreach (var wheel in body.GetComponentsInChildren<WheelCollider>(false))
 			{
-				if (!wheel.enabled)
-					continue;
 				float gap = wheel.UpdateGround(colliders, t);
 				if (!wheel.isGrounded)
 					continue;
