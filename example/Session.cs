@@ -191,7 +191,8 @@ public class Session
 
 	/// <summary>
 	/// call Object.Component.Method args..., or call Type.Method args... for a static method; the
-	/// arguments are converted to the parameter types, and a returned value is printed.
+	/// arguments are converted to the parameter types (optional ones may be left out), and a returned
+	/// value is printed.
 	/// </summary>
 	static string Call(string[] words)
 	{
@@ -208,22 +209,39 @@ public class Session
 			type = target.GetType();
 		}
 		var name = parts[parts.Length - 1];
-		var args = new object[words.Length - 2];
 		foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance))
 		{
 			var parameters = method.GetParameters();
-			if (method.Name != name || parameters.Length != args.Length || method.IsStatic != (target == null))
+			if (method.Name != name || parameters.Length < words.Length - 2 || method.IsStatic != (target == null))
 				continue;
-			for (int i = 0; i < args.Length; i++)
-				args[i] = Convert(words[i + 2], parameters[i].ParameterType);
+			var args = new object[parameters.Length];
+			try
+			{
+				for (int i = 0; i < args.Length; i++)
+					args[i] = i < words.Length - 2 ? Convert(words[i + 2], parameters[i].ParameterType) : parameters[i].DefaultValue;
+			}
+			catch (Exception)
+			{
+				continue;
+			}
+			if (Array.IndexOf(args, DBNull.Value) >= 0)
+				continue;
 			var result = method.Invoke(target, args);
 			return result == null ? string.Empty : Format(result) + "\n";
 		}
 		return "no method " + words[1] + "\n";
 	}
 
+	/// <summary>
+	/// A vector is written "x,y,z".
+	/// </summary>
 	static object Convert(string word, Type type)
 	{
+		if (type == typeof(Vector3))
+		{
+			var xyz = word.Split(',');
+			return new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2]));
+		}
 		if (type.IsEnum)
 			return Enum.Parse(type, word);
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
