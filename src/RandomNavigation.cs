@@ -15,9 +15,9 @@ public class RandomNavigation : MonoBehaviour
 			return false;
 		}
 
-		// Each edge is written as a·x + b·z + c = 0 from GetKoef, but point.y is tested where z is
-		// expected, and the top and bottom checks compare point.y.
-		if (point.x > (-_instantiate._leftKoef.y * point.y - _instantiate._leftKoef.z) / _instantiate._leftKoef.x && point.x < (-_instantiate._rightKoef.y * point.y - _instantiate._rightKoef.z) / _instantiate._rightKoef.x && point.y < (-_instantiate._topKoef.y * point.y - _instantiate._topKoef.z) / _instantiate._topKoef.x && point.y > (-_instantiate._botKoef.y * point.y - _instantiate._botKoef.z) / _instantiate._botKoef.x)
+		// Each edge is written as a·x + b·z + c = 0 from GetKoef: the left and right edges are solved
+		// for x, the top and bottom edges for z.
+		if (point.x > (-_instantiate._leftKoef.y * point.z - _instantiate._leftKoef.z) / _instantiate._leftKoef.x && point.x < (-_instantiate._rightKoef.y * point.z - _instantiate._rightKoef.z) / _instantiate._rightKoef.x && point.z < (-_instantiate._topKoef.x * point.x - _instantiate._topKoef.z) / _instantiate._topKoef.y && point.z > (-_instantiate._botKoef.x * point.x - _instantiate._botKoef.z) / _instantiate._botKoef.y)
 		{
 			return true;
 		}
