@@ -137,9 +137,11 @@ public class PolygonTutorial : TutorialController
 					BaseControlMessage.OnHide = null;
 				};
 				Amplitude.Instance.logEvent("tutorial_start");
+				// After a second the frame rate has a reading, so the graphics offer can judge it.
 				DOVirtual.DelayedCall(1f, delegate
 				{
 					SavePrefs.SetInt("FirstLaunchGraphic_fail", 0);
+					GraphicsOptimize.Show();
 				});
 				break;
 			case 1:
