@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Dordevel;
 using UnityEngine;
 using UnityEngine.AI;
@@ -79,6 +80,8 @@ public static class BattleScene
 		Zone("LeaveZone", WorldBorder.BorderType.Leave, new Vector3(0f, 1f, -70f));
 		Zone("ReturnZone", WorldBorder.BorderType.Return, new Vector3(-60f, 1f, -40f)).ReturnPoint = new Vector3(0f, 0f, -40f);
 		Zone("DeathZone", WorldBorder.BorderType.Death, new Vector3(60f, 1f, -40f));
+		var spawn = new GameObject("RespPoint").AddComponent<EnemyRespPoint>();
+		spawn.Points = new List<Vector3> { new Vector3(10f, 30f, 60f), new Vector3(-20f, 3f, 80f), new Vector3(500f, 10f, 500f) };
 	}
 
 	static void Pickup(string name, CollectableItem.CollectableType type, float value, Vector3 position)
@@ -188,6 +191,9 @@ public static class BattleScene
 		offer.Dots = Build.Text("GraphicsOfferDots", offer.transform);
 		offer.CloseButton = Build.Button("GraphicsOfferClose", offer.transform, offer.Hide);
 		offer.ActionButton = Build.Button<AnimatedButton>("GraphicsOfferAccept", offer.transform, offer.Action);
+
+		var arrow = Build.Ui<PolygonTutorialTargetArrow>("TargetArrow", canvas);
+		arrow.Image = Build.Image("TargetArrowImage", arrow.transform);
 
 		game.FightUI.MoveControlField.gameObject.SetActive(false);
 		game.FightUI.SpecialShot.gameObject.SetActive(false);

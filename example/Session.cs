@@ -143,7 +143,7 @@ public class Session
 					value = Read((PropertyInfo)member, target);
 				else
 					continue;
-				if (value is string || (value != null && !value.GetType().IsArray && (value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().Namespace == "UnityEngine")))
+				if (value is string || (value != null && (value is IList || value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().Namespace == "UnityEngine")))
 					result.Append(' ').Append(member.Name).Append('=').Append(Format(value));
 			}
 		}
@@ -164,6 +164,13 @@ public class Session
 
 	static string Format(object value)
 	{
+		if (value is IList)
+		{
+			var items = new StringBuilder("[");
+			foreach (var item in (IList)value)
+				items.Append(items.Length > 1 ? ", " : string.Empty).Append(item == null ? "null" : Format(item));
+			return items.Append(']').ToString();
+		}
 		var obj = value as UnityEngine.Object;
 		if (obj is Component || obj is GameObject)
 			return obj ? obj.name : "null";
@@ -190,9 +197,9 @@ public class Session
 	}
 
 	/// <summary>
-	/// call Object.Component.Method args..., or call Type.Method args... for a static method; the
-	/// arguments are converted to the parameter types (optional ones may be left out), and a returned
-	/// value is printed.
+	/// call Object.Component.Method args... (Component may be GameObject), or call Type.Method args...
+	/// for a static method; the arguments are converted to the parameter types (optional ones may be
+	/// left out), and a returned value is printed. A property's value is printed the same way.
 	/// </summary>
 	static string Call(string[] words)
 	{
@@ -201,6 +208,7 @@ public class Session
 		var type = typeof(Session).Assembly.GetType(parts[0]) ?? typeof(GameOverWindow).Assembly.GetType(parts[0]);
 		if (parts.Length == 3)
 		{
+			target = parts[1] == "GameObject" ? Find(parts[0]) : null;
 			foreach (var component in Find(parts[0]).GetComponents<Component>())
 			{
 				if (component.GetType().Name == parts[1])
@@ -229,6 +237,9 @@ public class Session
 			var result = method.Invoke(target, args);
 			return result == null ? string.Empty : Format(result) + "\n";
 		}
+		var property = type.GetProperty(name);
+		if (property != null && words.Length == 2)
+			return Format(property.GetValue(target)) + "\n";
 		return "no method " + words[1] + "\n";
 	}
 

@@ -61,12 +61,12 @@ public class SynchronizedTime : MonoBehaviour
 			// syncronize time according to passed timer seconds
 			long curentTime = Timer.Instance.GetCurrentTime();
 			// If the timer reading went backwards, the saved time is kept unchanged rather than
-			// rewound.
+			// rewound, and the clock counts on from the new reading.
 			if (curentTime > _lastTimerTime)
 			{
 				_currentTime = _currentTime.AddMilliseconds(curentTime - _lastTimerTime);
-				_lastTimerTime = curentTime;
 			}
+			_lastTimerTime = curentTime;
 		}
 
 		_playedDays = SavePrefs.GetInt("PlayedDays", 0, true);
@@ -123,6 +123,7 @@ public class SynchronizedTime : MonoBehaviour
 
 	public static void TimeForward(float seconds)
 	{
+		_instantinate._currentTime = Time.AddSeconds(seconds);
 	}
 
 	IEnumerator SynchronizeCoroutine()

@@ -48,7 +48,7 @@ namespace UnityEngine
 				return true;
 			if (_waitFor is Coroutine && !((Coroutine)_waitFor)._done)
 				return true;
-			if (_waitFor is WWW && !((WWW)_waitFor).isDone)
+			if (_waitFor is WWW && !((WWW)_waitFor).Finish())
 				return true;
 			while (_stack.Count > 0)
 			{

@@ -1,23 +1,26 @@
 // Stand-in for UnityEngine.WWW (Unity engine): a real HTTP GET through HttpClient, which honours the http_proxy setting.
 using System;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	/// <summary>
 	/// The request starts when the object is made and runs off the frame loop; a coroutine that yields
-	/// it resumes once isDone.
+	/// it resumes once isDone. Game time is simulated much faster than wall time, so the frame that
+	/// resumes such a coroutine waits for the answer (up to 10 s).
 	/// </summary>
 	public class WWW
 	{
 		static readonly HttpClient _client = new HttpClient();
+		readonly Task _request;
 		volatile bool _isDone;
 		string _text = string.Empty;
 		string _error;
 
 		public WWW(string url)
 		{
-			Get(url);
+			_request = Get(url);
 		}
 
 		public bool isDone
@@ -41,7 +44,13 @@ namespace UnityEngine
 			get { return _isDone ? _error : null; }
 		}
 
-		async void Get(string url)
+		internal bool Finish()
+		{
+			_request.Wait(TimeSpan.FromSeconds(10));
+			return _isDone;
+		}
+
+		async Task Get(string url)
 		{
 			try
 			{
