@@ -22,6 +22,7 @@ public class Session
 			PlayerPrefs.FilePath = prefsFile;
 		Scenes.Register();
 		SceneManager.LoadScene(scene);
+		// The first frame runs the scene's Start methods.
 		Host.Frame(1f / 60f);
 	}
 

@@ -142,6 +142,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Application.targetFrameRate = -1;
+			// Setting the path drops the prefs read so far: the next launch reads the file again.
 			PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 		}
 
