@@ -84,12 +84,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
-			foreach (var component in _components)
-			{
-				if (component is T)
-					return (T)(object)component;
-			}
-			return default(T);
+			return (T)(object)GetComponent(typeof(T));
 		}
 
 		public Component GetComponent(Type type)
