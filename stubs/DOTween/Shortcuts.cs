@@ -1,5 +1,4 @@
 // Stand-in for DOTween's static API and extension methods (Demigiant DOTween): the calls the game makes.
-using System;
 using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,7 +14,7 @@ namespace DG.Tweening
 
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return new ValueTweener<float>(getter, setter, endValue, duration, delegate(float a, float b, float t) { return a + (b - a) * t; });
+			return new ValueTweener<float>(getter, setter, endValue, duration, Mathf.Lerp);
 		}
 	}
 
@@ -83,15 +82,14 @@ namespace DG.Tweening
 		}
 	}
 
+	/// <summary>
+	/// The game never asks for snapping to whole numbers, so it is not done.
+	/// </summary>
 	public static class ShortcutExtensions
 	{
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
-			return new ValueTweener<Vector3>(() => target.localPosition, x => target.localPosition = x, endValue, duration, delegate(Vector3 a, Vector3 b, float t)
-			{
-				var v = Vector3.Lerp(a, b, t);
-				return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
-			});
+			return new ValueTweener<Vector3>(() => target.localPosition, x => target.localPosition = x, endValue, duration, Vector3.Lerp);
 		}
 
 		/// <summary>
@@ -103,6 +101,9 @@ namespace DG.Tweening
 		}
 	}
 
+	/// <summary>
+	/// Snapping is not done, as in ShortcutExtensions.
+	/// </summary>
 	public static class DOTweenModuleUI
 	{
 		public static Tweener DOColor(this Image target, Color endValue, float duration)
@@ -112,11 +113,7 @@ namespace DG.Tweening
 
 		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
 		{
-			return new ValueTweener<Vector2>(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, delegate(Vector2 a, Vector2 b, float t)
-			{
-				var v = a + (b - a) * t;
-				return snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
-			});
+			return new ValueTweener<Vector2>(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, delegate(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; });
 		}
 	}
 }
