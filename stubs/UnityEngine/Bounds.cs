@@ -34,16 +34,6 @@ namespace UnityEngine
 			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
 		}
 
-		public void Encapsulate(Vector3 point)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			lo = new Vector3(Mathf.Min(lo.x, point.x), Mathf.Min(lo.y, point.y), Mathf.Min(lo.z, point.z));
-			hi = new Vector3(Mathf.Max(hi.x, point.x), Mathf.Max(hi.y, point.y), Mathf.Max(hi.z, point.z));
-			_center = (lo + hi) * 0.5f;
-			_extents = (hi - lo) * 0.5f;
-		}
-
 		/// <summary>Grows the size by amount on each axis.</summary>
 		public void Expand(float amount)
 		{

@@ -96,10 +96,5 @@ namespace UnityEngine
 			if (routine != null)
 				routine._stopped = true;
 		}
-
-		public void StopAllCoroutines()
-		{
-			Host.StopCoroutines(this);
-		}
 	}
 }

@@ -33,11 +33,6 @@ namespace UnityEngine.Events
 				_calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			_calls.Remove(call);
-		}
-
 		/// <summary>
 		/// Calls the listeners present when invoked, even if one of them changes the list.
 		/// </summary>

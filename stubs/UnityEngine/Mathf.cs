@@ -55,12 +55,5 @@ namespace UnityEngine
 				return target;
 			return current + Sign(target - current) * maxDelta;
 		}
-
-		/// <summary>Shortest difference between two angles in degrees (-180..180].</summary>
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			return delta > 180f ? delta - 360f : delta;
-		}
 	}
 }

@@ -88,11 +88,6 @@ namespace UnityEngine
 			Values[key] = value;
 		}
 
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-		}
-
 		/// <summary>
 		/// Writes the prefs to the file; Unity also saves them when the application quits.
 		/// </summary>

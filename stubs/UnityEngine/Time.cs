@@ -64,15 +64,5 @@ namespace UnityEngine
 		{
 			Application.Log(message == null ? "Null" : message.ToString(), LogType.Log);
 		}
-
-		public static void LogWarning(object message)
-		{
-			Application.Log(message == null ? "Null" : message.ToString(), LogType.Warning);
-		}
-
-		public static void LogError(object message)
-		{
-			Application.Log(message == null ? "Null" : message.ToString(), LogType.Error);
-		}
 	}
 }

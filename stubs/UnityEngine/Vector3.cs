@@ -85,14 +85,6 @@ namespace UnityEngine
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			float sqrMag = Dot(planeNormal, planeNormal);
-			if (sqrMag < Mathf.Epsilon)
-				return vector;
-			return vector - planeNormal * (Dot(vector, planeNormal) / sqrMag);
-		}
-
 		/// <summary>
 		/// Turns the direction of current towards target by at most maxRadiansDelta and moves its length
 		/// towards target's by at most maxMagnitudeDelta.
