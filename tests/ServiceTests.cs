@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,22 +26,24 @@ public class ServiceTests
 		SynchronizedTime.TimeForward(2 * 86400);
 		Assert.Equal(days + 2, SynchronizedTime.DaysPlayed);
 		game.Run("quit");
-		Game.Restart("Hangar").Run("wait 10");
+		Game.Restart("Hangar");
 
-		Near(DateTime.UtcNow.AddDays(2).AddSeconds(10), SynchronizedTime.Time);
+		Near(DateTime.UtcNow.AddDays(2), SynchronizedTime.Time);
 		Assert.Equal(days + 2, SynchronizedTime.DaysPlayed);
 	}
 
 	[Fact]
-	public void ATimerThatWentBackwardsKeepsTheSavedTimeAndCountsOnFromThere()
+	public void TheUptimePassedSinceTheSaveIsCountedAndAResetTimerCountsOnFromTheSavedTime()
 	{
 		var saved = DateTime.UtcNow.AddDays(1);
-		var game = Game.Start("Hangar", "{\"LastSynchroTime\": " + Ticks(saved) + ", \"LastTimerTime\": \"500000\"}");
+		Game.Start("Hangar", "{\"LastSynchroTime\": " + Ticks(saved) + ", \"LastTimerTime\": \"" + (Environment.TickCount64 - 60000) + "\"}");
+		Near(saved.AddMinutes(1), SynchronizedTime.Time);
+
+		Game.Start("Hangar", "{\"LastSynchroTime\": " + Ticks(saved) + ", \"LastTimerTime\": \"" + long.MaxValue + "\"}");
 		Near(saved, SynchronizedTime.Time);
+		Thread.Sleep(100);
 
-		game.Run("wait 10");
-
-		Near(saved.AddSeconds(10), SynchronizedTime.Time);
+		Assert.True(SynchronizedTime.Time > saved);
 	}
 
 	[Fact]

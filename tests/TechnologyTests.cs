@@ -5,7 +5,7 @@ using Xunit;
 public class TechnologyTests
 {
 	[Fact]
-	public void ABoughtLevelIsDeliveredInGameTimeAndInstalledWithTheBarAnimation()
+	public void ABoughtLevelIsDeliveredInClockTimeAndInstalledWithTheBarAnimation()
 	{
 		var game = Game.Start("Hangar", "{\"Money\": 1000, \"PremiumMoney\": 10, \"Level\": 1}");
 		game.Run("click UpgradeButton");
@@ -17,7 +17,7 @@ public class TechnologyTests
 		Assert.Equal(900f, PlayerInfo.Get(PlayerInfo.Param.Money));
 		Assert.Contains("DeliveryTimer: Arrival: 0:01:00\nTechnoAction: ARRIVAL NOW\nArriveNowPrice: 1", Session.Screen());
 
-		game.Run("wait 61");
+		game.Run("call SynchronizedTime.TimeForward 61", "wait 1");
 		Assert.Contains("Techno0Warning: !", Session.Screen());
 		Assert.Contains("TechnoAction: EQUIP", Session.Screen());
 		game.Run("click TechnoEquipButton", "wait 1");

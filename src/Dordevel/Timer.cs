@@ -33,11 +33,11 @@ namespace Dordevel
 		public bool isActive { get; private set; }
 
 		/// <summary>
-		/// Milliseconds of the engine's real-time clock.
+		/// Milliseconds of the machine's uptime, which runs on while the game is closed.
 		/// </summary>
 		public long GetCurrentTime()
 		{
-			return (long)(Time.realtimeSinceStartup * 1000);
+			return Environment.TickCount64;
 		}
 
 		/// <summary>
