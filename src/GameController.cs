@@ -96,15 +96,45 @@ public class GameController : MonoBehaviour
 		{
 			PolygonTutorial.instantiate.OnTargetDestroy(obj);
 		}
-		if (obj == WorldController.PlayerMachine && !PolygonTutorial.isActive)
+		if (PolygonTutorial.isActive)
 		{
-			DOVirtual.DelayedCall(2f, delegate
-			{
-				GameOverWindow.Show("Your tank was destroyed",
-					"Earned " + GameStatsCounter.Get(GameStatsCounter.StatType.MoneyGain).ToString("F0"),
-					instance.Hungar, "HANGAR", instance.Restart, "FIGHT AGAIN");
-			});
+			return;
 		}
+		if (obj == WorldController.PlayerMachine)
+		{
+			ShowGameOver("Your tank was destroyed");
+		}
+		else if (instance.LastDuelistDestroyed(obj))
+		{
+			ShowGameOver("The enemy was destroyed");
+		}
+	}
+
+	/// <summary>
+	/// True when obj is a duelist of this battle and none of them is left.
+	/// </summary>
+	private bool LastDuelistDestroyed(DestroybleObject obj)
+	{
+		bool duelist = false;
+		for (int i = 0; i < Duelists.Length; i++)
+		{
+			if (Duelists[i].MapActiveObject.isActive)
+			{
+				return false;
+			}
+			duelist |= Duelists[i].MapActiveObject == obj;
+		}
+		return duelist;
+	}
+
+	private static void ShowGameOver(string message)
+	{
+		DOVirtual.DelayedCall(2f, delegate
+		{
+			GameOverWindow.Show(message,
+				"Earned " + GameStatsCounter.Get(GameStatsCounter.StatType.MoneyGain).ToString("F0"),
+				instance.Hungar, "HANGAR", instance.Restart, "FIGHT AGAIN");
+		});
 	}
 
 	public static void ObjectInWaypoint(MapActiveObject obj, Collider waypoint, bool enter)
@@ -122,8 +152,15 @@ public class GameController : MonoBehaviour
 		Leave("Hangar");
 	}
 
+	/// <summary>
+	/// The money, crystals and fuel gained in the battle go to the wallet.
+	/// </summary>
 	private void Leave(string sceneName)
 	{
+		PlayerInfo.Add(PlayerInfo.Param.Money, GameStatsCounter.Get(GameStatsCounter.StatType.MoneyGain));
+		PlayerInfo.Add(PlayerInfo.Param.PremiumMoney, GameStatsCounter.Get(GameStatsCounter.StatType.PremiunMoneyGain));
+		PlayerInfo.Add(PlayerInfo.Param.Fuel, GameStatsCounter.Get(GameStatsCounter.StatType.FuelGain));
+		StaticData.Save();
 		Time.timeScale = 1f;
 		StaticController.Hide();
 		StaticController.ReturnCamera();

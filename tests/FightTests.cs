@@ -42,6 +42,9 @@ public class FightTests
 		Assert.True(Session.Find("Explosion_TankDestroy").activeSelf);
 		Assert.NotNull(Game.Get<Rigidbody>("BotTank/Head"));
 		Assert.Equal(pickups + 1, CollectableItemsController.ActiveItems.Count);
+		game.Run("wait 2");
+		Assert.Contains("GameOverMessage: The enemy was destroyed\nGameOverButtonMessage: Earned 0", Session.Screen());
+		Assert.True(Session.Find("GameOverRight").activeSelf && Session.Find("GameOverLeft").activeSelf);
 	}
 
 	[Fact]
@@ -118,9 +121,9 @@ public class FightTests
 	}
 
 	[Fact]
-	public void PickupsHealUpToMaxHealthAndCountIntoTheBattle()
+	public void PickupsHealUpToMaxHealthAndReachTheWalletOnceWhenThePlayerLeaves()
 	{
-		var game = Duel("{\"Money\": 7}");
+		var game = Duel("{\"Money\": 7, \"Fuel\": 3}");
 		var player = Tank("PlayerTank");
 		player.Hit(10f, Vector3.zero, Vector3.forward, string.Empty);
 
@@ -131,6 +134,16 @@ public class FightTests
 		Assert.Equal(5f, GameController.GameStatsCounter.Get(Dordevel.GameStatsCounter.StatType.PremiunMoneyGain));
 		Assert.Contains("FightMedalText: +", Session.Screen());
 		Assert.Equal(1, PlayerStatsCounter.GetStat(PlayerStatsCounter.StatType.CollectCoin));
+		Assert.Equal(7f, PlayerInfo.Get(PlayerInfo.Param.Money));
+		player.transform.position = new Vector3(60f, 0.05f, -40f);
+		game.Run("release Joystick", "wait 2.5", "click GameOverLeft", "wait 0.1");
+
+		Assert.Equal(57f, PlayerInfo.Get(PlayerInfo.Param.Money));
+		Assert.Equal(5f, PlayerInfo.Get(PlayerInfo.Param.PremiumMoney));
+		Assert.Equal(13f, PlayerInfo.Get(PlayerInfo.Param.Fuel));
+		Tank("PlayerTank").transform.position = new Vector3(60f, 0.05f, -40f);
+		game.Run("wait 2.5", "click GameOverRight", "wait 0.1");
+		Assert.Equal(57f, PlayerInfo.Get(PlayerInfo.Param.Money));
 	}
 
 	[Fact]
