@@ -162,8 +162,10 @@ public static class BattleScene
 		tutorial.FirstWaypoint = Waypoint("Waypoint1", new Vector3(0f, 0.5f, -25f));
 		tutorial.SecondWaypoint = Waypoint("Waypoint2", new Vector3(15f, 0.5f, -10f));
 		tutorial.ThirdWaypoint = Waypoint("Waypoint3", new Vector3(-15f, 0.5f, 0f));
-		tutorial.Border0 = Build.Inactive(Build.Box("Border0", null, new Vector3(0f, 2f, 50f), new Vector3(300f, 4f, 1f), 0, false).gameObject);
-		tutorial.Border1 = Build.Inactive(Build.Box("Border1", null, new Vector3(0f, 2f, 100f), new Vector3(300f, 4f, 1f), 0, false).gameObject);
+		// The borders are on Unity's Ignore Raycast layer (2), outside the shells' hit mask: they hold
+		// the tank back and let shells pass.
+		tutorial.Border0 = Build.Inactive(Build.Box("Border0", null, new Vector3(0f, 2f, 50f), new Vector3(300f, 4f, 1f), 2, false).gameObject);
+		tutorial.Border1 = Build.Inactive(Build.Box("Border1", null, new Vector3(0f, 2f, 100f), new Vector3(300f, 4f, 1f), 2, false).gameObject);
 		tutorial.MoveAnimation = Build.Inactive(Build.Ui("MoveAnimation", canvas));
 
 		tutorial.BaseControlMessage = Message("BaseControlMessage", canvas, false);

@@ -164,6 +164,7 @@ public class TechnoInfo : MonoBehaviour
 			// until it is installed.
 			StaticData.TechnologyDelivery = new ValueTriple<int, long, int>(technology.ID, SynchronizedTime.Time.Ticks, StaticData.PlayerParams.TankID);
 			StaticData.Save();
+			Dordevel.HungarTutorial.TechnologyBought(technology);
 			Dordevel.SoundManager.Play("UpgradeBuy");
 			Amplitude.Instance.logEvent("tech_buy", new System.Collections.Generic.Dictionary<string, object> {
 				{"type", technology.TechnoType.ToString()},

@@ -5,36 +5,6 @@ using Xunit;
 
 public class TutorialTests
 {
-	static void Destroy(string target)
-	{
-		var tank = Game.Get<TankController>(target);
-		tank.Hit(1000f, tank.center, Vector3.forward, string.Empty);
-	}
-
-	static void MoveTo(string waypoint)
-	{
-		Session.Find("PlayerTank").transform.position = Session.Find(waypoint).transform.position;
-	}
-
-	[Fact]
-	public void AFreshSaveLeadsToTheWaypointsAndASaveOfSixToTheSniperLesson()
-	{
-		var game = Game.Start("Polygon");
-		Assert.Contains("BaseControlMessageText", Session.Screen());
-		Assert.False(Session.Find("MoveControlField").activeSelf);
-		game.Run("click BaseControlOk", "wait 1");
-		Assert.Contains("ControlHintTitle: Drag the joystick to drive", Session.Screen());
-
-		game.Run("click ControlHint", "wait 2", "drag Joystick 0 100", "wait 2.5");
-
-		Assert.True(Session.Find("MoveControlField").activeSelf);
-		Assert.Contains("NotePanelText: Reach the control points\nNotePanelValue: 1/3", Session.Screen());
-		Game.Start("Polygon", "{\"HungarTutorial\": 6}").Run("wait 1");
-		Assert.Contains("ControlHintTitle: Use the binoculars to aim from afar", Session.Screen());
-		Assert.Equal(Session.Find("SniperPosition0").transform.position, Session.Find("TargetTank0").transform.position);
-		Assert.True(Session.Find("Border1").activeSelf);
-	}
-
 	[Fact]
 	public void AFinishedTutorialStaysOffAndTheTargetsFight()
 	{
@@ -50,28 +20,41 @@ public class TutorialTests
 	public void TheFirstLessonCountsWaypointsAndKillsThenSavesAndReturnsToTheHangar()
 	{
 		var game = Game.Start("Polygon");
-		game.Run("click BaseControlOk", "wait 1", "click ControlHint", "wait 2");
-		MoveTo("Waypoint1");
-		game.Run("wait 0.1");
-		MoveTo("Waypoint2");
-		game.Run("wait 0.1");
+		Assert.Contains("BaseControlMessageText", Session.Screen());
+		Assert.False(Session.Find("MoveControlField").activeSelf);
+		game.Run("click BaseControlOk", "wait 1");
+		Assert.Contains("ControlHintTitle: Drag the joystick to drive", Session.Screen());
+		game.Run("click ControlHint", "wait 2", "drag Joystick 0 100", "wait 2.5");
+		Assert.Contains("NotePanelText: Reach the control points\nNotePanelValue: 1/3", Session.Screen());
+		game.Run("drag Joystick 100 0", "wait 1", "drag Joystick 0 100", "wait 2.6");
 		Assert.Contains("NotePanelValue: 2/3", Session.Screen());
-		MoveTo("Waypoint3");
-		game.Run("wait 2.5");
+		game.Run("drag Joystick -100 0", "wait 2.5", "drag Joystick 0 100", "wait 3.8", "release Joystick", "wait 2.5");
 		Assert.Contains("ControlHintTitle: Tap to fire the main gun", Session.Screen());
 		Assert.False(Session.Find("Joystick").GetComponent<Joystick>().interactable);
-		game.Run("click ControlHint", "wait 2");
-		Assert.True(Session.Find("ShotButton").activeSelf);
-		Assert.True(Game.Get<TankController>("TargetTank1").isActive);
 
-		Destroy("TargetTank0");
+		game.Run("click ControlHint", "wait 2", "drag Joystick 100 0", "wait 1.43", "release Joystick", "wait 0.5");
+		game.Run("click ShotButton", "wait 2.1", "click ShotButton", "wait 2.1");
 		Assert.Contains("NotePanelValue: 1/2", Session.Screen());
-		Destroy("TargetTank1");
-		game.Run("wait 2.5");
+		game.Run("drag Joystick 100 0", "wait 1.08", "release Joystick", "wait 0.5");
+		game.Run("click ShotButton", "wait 2.1", "click ShotButton", "wait 3");
 		Assert.Contains("MissionCompleteText: MISSION COMPLETE", Session.Screen());
 		Assert.Equal(1, PlayerPrefs.GetInt("HungarTutorial"));
 		game.Run("wait 5");
 		Assert.Equal("Hangar", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void TheHangarLessonOffersTheTurretWhoseBuyingLeadsToTheSniperLesson()
+	{
+		var game = Game.Start("Hangar", "{\"HungarTutorial\": 1}");
+		game.Run("click UpgradeButton");
+		Assert.Contains("TechnoName: Turret", Session.Screen());
+		Assert.False(Game.Get<TechnoListElement>("Techno0").Interactable);
+
+		game.Run("click TechnoBuyButton", "click TechnoClose", "click PolygonButton", "wait 1");
+
+		Assert.Contains("ControlHintTitle: Use the binoculars to aim from afar", Session.Screen());
+		Assert.Equal(6, PlayerPrefs.GetInt("HungarTutorial"));
 	}
 
 	[Fact]
@@ -80,16 +63,18 @@ public class TutorialTests
 		var game = Game.Start("Polygon", "{\"HungarTutorial\": 6}");
 		game.Run("wait 1", "click ControlHint", "wait 2");
 		Assert.Contains("SniperButtonMessageText: Tap the binoculars to zoom in", Session.Screen());
+		Assert.True(Session.Find("Border1").activeSelf);
 		Assert.False(Session.Find("ShotButton").GetComponent<ShotButton>().Interactable);
 
 		game.Run("click BinocularsButton", "wait 0.1");
 		Assert.False(Session.Find("BinocularsButton").GetComponent<Button>().interactable);
-		game.Run("drag Joystick 50 0", "wait 1", "release Joystick");
+		game.Run("drag Joystick -40 0", "wait 1", "release Joystick", "wait 0.3");
 		Assert.True(Session.Find("ShotButton").GetComponent<ShotButton>().Interactable);
+		game.Run("click ShotButton", "wait 2.1", "click ShotButton", "wait 2.1");
+		Assert.Contains("NotePanelValue: 1/2", Session.Screen());
 
-		Destroy("TargetTank0");
-		Destroy("TargetTank1");
-		game.Run("wait 2.5");
+		game.Run("drag Joystick 40 0", "wait 1.95", "release Joystick", "wait 0.3");
+		game.Run("click ShotButton", "wait 2.1", "click ShotButton", "wait 4");
 		Assert.Contains("MissionCompleteText: MISSION COMPLETE", Session.Screen());
 		Assert.Equal(7, PlayerPrefs.GetInt("HungarTutorial"));
 	}

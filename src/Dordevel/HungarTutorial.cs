@@ -19,54 +19,26 @@ namespace Dordevel
 		public static TutorialState State;
 
 		/// <summary>
-		/// True while progress is 1 to 5; once a tower upgrade is bought, saves 6 (the sniper lesson is next).
+		/// True while progress is 1 to 5.
 		/// </summary>
 		public static bool isActive
 		{
 			get
 			{
 				int progress = SavePrefs.GetInt(KEY);
-				if (progress >= 1 && progress <= 5 && TowerUpgraded())
-				{
-					progress = 6;
-					SavePrefs.SetInt(KEY, progress, true);
-				}
 				return progress >= 1 && progress <= 5;
 			}
 		}
 
 		/// <summary>
-		/// The current tank has a tower level, or a tower upgrade on its way or waiting to be installed.
+		/// A tower upgrade bought during the lesson ends it: saves 6, so the polygon starts the sniper lesson.
 		/// </summary>
-		static bool TowerUpgraded()
+		public static void TechnologyBought(Technology technology)
 		{
-			int tankId = StaticData.PlayerParams.TankID;
-			var technologies = TechnologiesList.Instance.Technologies;
-			for (int i = 0; i < technologies.Length; i++)
+			if (isActive && technology.TechnoType == Technology.Type.Tower)
 			{
-				if (technologies[i].TechnoType != Technology.Type.Tower)
-				{
-					continue;
-				}
-				int id = technologies[i].ID;
-				if (StaticData.Technologies[tankId][id] > 0)
-				{
-					return true;
-				}
-				var delivery = StaticData.TechnologyDelivery;
-				if (delivery != null && delivery.Key == id && delivery.SecondValue == tankId)
-				{
-					return true;
-				}
-				for (int j = 0; j < StaticData.TechnologiesDelivered.Count; j++)
-				{
-					if (StaticData.TechnologiesDelivered[j].Key == id && StaticData.TechnologiesDelivered[j].Value == tankId)
-					{
-						return true;
-					}
-				}
+				SavePrefs.SetInt(KEY, 6, true);
 			}
-			return false;
 		}
 	}
 }
