@@ -10,8 +10,6 @@ public class BulletBase : MonoBehaviour
 	private const int _HIT_MASK = (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14);
 	private const float _MAX_DISTANCE = 1000f;
 
-	public BulletController.BulletsType Type;
-
 	private Vector3 _direction;
 	private MapActiveObject _homingTarget;
 	private float _damage;
@@ -46,10 +44,9 @@ public class BulletBase : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	internal void Launch(BulletController.BulletsType type, Vector3 position, Vector3 target, MapActiveObject homingTarget, float damage, DestroybleObject.Faction faction, float explosionRange, float explosionForce, float speed, DestroybleObject sender, Weapon.WeaponType weaponType, bool sniperShot)
+	internal void Launch(Vector3 position, Vector3 target, MapActiveObject homingTarget, float damage, DestroybleObject.Faction faction, float explosionRange, float explosionForce, float speed, DestroybleObject sender, Weapon.WeaponType weaponType, bool sniperShot)
 	{
 		Launch(position, target, damage, faction, explosionRange, explosionForce, speed);
-		Type = type;
 		_homingTarget = homingTarget;
 		_sender = sender;
 		_weaponType = weaponType;

@@ -8,7 +8,7 @@ public class BulletController : MonoBehaviour
 {
 	public enum BulletsType
 	{
-		Bullet, Shell, Rocket, Laser, Bomb
+		Bullet, Shell, Rocket, Bomb
 	}
 
 	private static BulletController _instance;
@@ -31,7 +31,7 @@ public class BulletController : MonoBehaviour
 	public static BulletBase Launch(BulletsType type, Vector3 position, Vector3 target, float damage, DestroybleObject.Faction faction, float explosionRange, float explosionForce, float speed, DestroybleObject sender, Weapon.WeaponType weaponType, bool sniperShot = false)
 	{
 		BulletBase bullet = _instance.GetFree();
-		bullet.Launch(type, position, target, null, damage, faction, explosionRange, explosionForce, speed, sender, weaponType, sniperShot);
+		bullet.Launch(position, target, null, damage, faction, explosionRange, explosionForce, speed, sender, weaponType, sniperShot);
 		return bullet;
 	}
 
@@ -41,7 +41,7 @@ public class BulletController : MonoBehaviour
 	public static BulletBase Launch(BulletsType type, Vector3 position, MapActiveObject target, float damage, DestroybleObject.Faction faction, float explosionRange, float explosionForce, float speed, DestroybleObject sender, Weapon.WeaponType weaponType, bool sniperShot = false)
 	{
 		BulletBase bullet = _instance.GetFree();
-		bullet.Launch(type, position, target.center, target, damage, faction, explosionRange, explosionForce, speed, sender, weaponType, sniperShot);
+		bullet.Launch(position, target.center, target, damage, faction, explosionRange, explosionForce, speed, sender, weaponType, sniperShot);
 		return bullet;
 	}
 

@@ -8,12 +8,12 @@ public class DestroybleObject : MonoBehaviour
 {
 	public enum ObjectType
 	{
-		CurrentPlayer, Vechicle, Building, Target
+		CurrentPlayer, Vechicle
 	}
 
 	public enum Faction
 	{
-		Friend, Enemy, Neutral
+		Friend, Enemy
 	}
 
 	public ObjectType Type;

@@ -7,13 +7,11 @@ using UnityEngine.UI;
 public class HitWarning : MonoBehaviour
 {
 	public Image Arrow;
-	public Vector3 LastDirection;
 
 	private float _hideTimer;
 
 	public void ShowHitByDirection(Vector3 direction)
 	{
-		LastDirection = direction;
 		Vector3 source = StaticController.Camera.transform.InverseTransformDirection(-direction);
 		Arrow.transform.localEulerAngles = new Vector3(0f, 0f, -Mathf.Atan2(source.x, source.z) * Mathf.Rad2Deg);
 		Arrow.gameObject.SetActive(true);

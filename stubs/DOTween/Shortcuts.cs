@@ -93,9 +93,9 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Turns the shortest way (Fast) whatever the mode; the game uses only Fast.
+		/// Turns the shortest way, as DOTween's default mode (Fast) does.
 		/// </summary>
-		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
 		{
 			return new ValueTweener<Quaternion>(() => target.localRotation, x => target.localRotation = x, Quaternion.Euler(endValue), duration, Quaternion.Slerp);
 		}

@@ -15,11 +15,6 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum RotateMode
-	{
-		Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd
-	}
-
 	public abstract class Tween
 	{
 		internal float _duration;

@@ -71,8 +71,6 @@ namespace UnityEngine
 	public struct JointSpring
 	{
 		public float spring;
-		public float damper;
-		public float targetPosition;
 	}
 
 	/// <summary>
@@ -86,7 +84,7 @@ namespace UnityEngine
 
 		public float radius { get; set; } = 0.5f;
 		public float suspensionDistance { get; set; } = 0.3f;
-		public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
+		public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f };
 		public float motorTorque { get; set; }
 		public float brakeTorque { get; set; }
 

@@ -36,11 +36,6 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return _gameObject.GetComponentInChildren<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return _gameObject.GetComponentsInChildren<T>(includeInactive);

@@ -11,10 +11,6 @@ namespace UnityEngine
 		internal bool _dontDestroyOnLoad;
 		internal bool _asset;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, new Type[0])
 		{
 		}
@@ -108,12 +104,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			var list = GetComponentsInChildren<T>(false);
-			return list.Length > 0 ? list[0] : default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var result = new List<T>();
@@ -132,19 +122,6 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < go.transform.childCount; i++)
 				Collect(go.transform.GetChild(i).gameObject, includeInactive, result);
-		}
-
-		/// <summary>
-		/// Finds an active object of the scene by name.
-		/// </summary>
-		public static GameObject Find(string name)
-		{
-			foreach (var go in Host.Objects)
-			{
-				if (go.name == name && go.activeInHierarchy)
-					return go;
-			}
-			return null;
 		}
 	}
 }

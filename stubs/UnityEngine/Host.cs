@@ -155,21 +155,21 @@ namespace UnityEngine
 
 		public static void BeginDrag(GameObject target, Vector2 position)
 		{
-			var data = new PointerEventData { position = position };
+			var data = new PointerEventData();
 			foreach (var handler in target.GetComponents<IBeginDragHandler>())
 				handler.OnBeginDrag(data);
 		}
 
 		public static void Drag(GameObject target, Vector2 position, Vector2 delta)
 		{
-			var data = new PointerEventData { position = position, delta = delta };
+			var data = new PointerEventData { delta = delta };
 			foreach (var handler in target.GetComponents<IDragHandler>())
 				handler.OnDrag(data);
 		}
 
 		public static void EndDrag(GameObject target, Vector2 position)
 		{
-			var data = new PointerEventData { position = position };
+			var data = new PointerEventData();
 			foreach (var handler in target.GetComponents<IEndDragHandler>())
 				handler.OnEndDrag(data);
 		}

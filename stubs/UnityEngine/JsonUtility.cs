@@ -9,13 +9,6 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
-		public static T FromJson<T>(string json)
-		{
-			var result = Activator.CreateInstance(typeof(T), true);
-			FromJsonOverwrite(json, result);
-			return (T)result;
-		}
-
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			using (var document = JsonDocument.Parse(json))

@@ -7,10 +7,13 @@ namespace UnityEngine
 	{
 		const float Skin = 0.01f;
 
+		/// <summary>Unity's default angular drag of a Rigidbody.</summary>
+		const float AngularDrag = 0.05f;
+
 		/// <summary>Overlapping pairs of the last step.</summary>
 		static List<Contact> _contacts = new List<Contact>();
 
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
 
 		/// <summary>Nearest collider on the mask within maxDistance; colliders around the origin are skipped, triggers are hit.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -42,13 +45,11 @@ namespace UnityEngine
 				if (bounds.Contains(origin) || !bounds.IntersectRay(ray, out distance) || distance > maxDistance || (found && distance >= hit.distance))
 					continue;
 				found = true;
-				var body = collider.attachedRigidbody;
 				hit = new RaycastHit
 				{
 					point = ray.GetPoint(distance + radius),
 					distance = distance,
-					collider = collider,
-					transform = body != null ? body.transform : collider.transform
+					collider = collider
 				};
 			}
 			return found;
@@ -124,7 +125,7 @@ namespace UnityEngine
 				v.y = 0f;
 				t.position += Vector3.up * (lift / grounded);
 			}
-			else if (body.useGravity)
+			else
 				v += gravity * dt;
 			v += force / body.mass * dt;
 			var w = body.angularVelocity + torque / body.mass * dt;
@@ -138,7 +139,7 @@ namespace UnityEngine
 					v -= flat * (Mathf.Min(speed, 10f * dt) / speed);
 			}
 			body.velocity = v * Mathf.Max(0f, 1f - body.drag * dt);
-			body.angularVelocity = w * Mathf.Max(0f, 1f - body.angularDrag * dt);
+			body.angularVelocity = w * Mathf.Max(0f, 1f - AngularDrag * dt);
 			t.position += body.velocity * dt;
 			w = body.angularVelocity;
 			if (w.sqrMagnitude > 0f)
@@ -192,8 +193,8 @@ namespace UnityEngine
 					float impulse = Resolve(a, b, ra, rb, out normal, out point);
 					if (old < 0)
 					{
-						Send(a, "OnCollisionEnter", new Collision(b, normal * impulse, new[] { new ContactPoint(point, normal) }));
-						Send(b, "OnCollisionEnter", new Collision(a, normal * -impulse, new[] { new ContactPoint(point, -normal) }));
+						Send(a, "OnCollisionEnter", new Collision(b, normal * impulse, new[] { new ContactPoint(point) }));
+						Send(b, "OnCollisionEnter", new Collision(a, normal * -impulse, new[] { new ContactPoint(point) }));
 					}
 				}
 			}
@@ -301,9 +302,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-
-		/// <summary>The hit body's transform, else the collider's.</summary>
-		public Transform transform { get; internal set; }
 	}
 
 	/// <summary>What one side of a collision hears about the other side.</summary>
@@ -312,13 +310,11 @@ namespace UnityEngine
 		internal Collision(Collider other, Vector3 impulse, ContactPoint[] contacts)
 		{
 			collider = other;
-			rigidbody = other.attachedRigidbody;
 			this.impulse = impulse;
 			this.contacts = contacts;
 		}
 
 		public Collider collider { get; private set; }
-		public Rigidbody rigidbody { get; private set; }
 
 		/// <summary>The impulse this side received, pointing away from the other side.</summary>
 		public Vector3 impulse { get; private set; }
@@ -333,16 +329,12 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		internal ContactPoint(Vector3 point, Vector3 normal)
+		internal ContactPoint(Vector3 point)
 		{
 			this.point = point;
-			this.normal = normal;
 		}
 
 		public Vector3 point { get; private set; }
-
-		/// <summary>Points away from the other side.</summary>
-		public Vector3 normal { get; private set; }
 	}
 
 	public enum ForceMode

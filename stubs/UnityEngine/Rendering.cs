@@ -111,15 +111,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Clips are not played here: Play only records that the animation is playing.
+	/// Clips are not played here: Play does nothing.
 	/// </summary>
 	public sealed class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-
 		public bool Play()
 		{
-			isPlaying = true;
 			return true;
 		}
 	}

@@ -7,10 +7,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)Activator.CreateInstance(typeof(T), true);
-		}
 	}
 
 	public static class Resources

@@ -8,8 +8,6 @@ namespace UnityEngine
 
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 velocity { get; set; }
 

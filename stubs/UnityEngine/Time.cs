@@ -31,7 +31,6 @@ namespace UnityEngine
 	public sealed class Screen
 	{
 		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
 	}
 
 	public class Application
@@ -41,15 +40,9 @@ namespace UnityEngine
 		/// </summary>
 		public static int targetFrameRate { get; set; } = -1;
 
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-		public static event LogCallback logMessageReceived;
-
 		internal static void Log(string message, LogType type)
 		{
 			System.Console.WriteLine("[" + type + "] " + message);
-			if (logMessageReceived != null)
-				logMessageReceived(message, string.Empty, type);
 		}
 	}
 

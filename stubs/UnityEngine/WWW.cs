@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The request starts when the object is made and runs off the frame loop; a coroutine that yields
-	/// it resumes once isDone. Game time is simulated much faster than wall time, so the frame that
+	/// it resumes once it is done. Game time is simulated much faster than wall time, so the frame that
 	/// resumes such a coroutine waits for the answer (up to 10 s).
 	/// </summary>
 	public class WWW
@@ -16,16 +16,10 @@ namespace UnityEngine
 		readonly Task _request;
 		volatile bool _isDone;
 		string _text = string.Empty;
-		string _error;
 
 		public WWW(string url)
 		{
 			_request = Get(url);
-		}
-
-		public bool isDone
-		{
-			get { return _isDone; }
 		}
 
 		/// <summary>
@@ -34,14 +28,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return _isDone ? _text : string.Empty; }
-		}
-
-		/// <summary>
-		/// Null when the request succeeded.
-		/// </summary>
-		public string error
-		{
-			get { return _isDone ? _error : null; }
 		}
 
 		internal bool Finish()
@@ -59,13 +45,10 @@ namespace UnityEngine
 					var body = await response.Content.ReadAsStringAsync();
 					if (response.IsSuccessStatusCode)
 						_text = body;
-					else
-						_error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				_error = e.Message;
 			}
 			_isDone = true;
 		}
