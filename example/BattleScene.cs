@@ -68,7 +68,8 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// The duel: one bot, pickups ahead of the player, and the three kinds of border zone.
+	/// The duel: one bot, pickups ahead of the player, and the three kinds of border zone, outside the
+	/// square of RandomNavigation's corners in which the bot picks its points.
 	/// </summary>
 	static void Duel(GameController game)
 	{
@@ -77,9 +78,9 @@ public static class BattleScene
 		Pickup("MoneyPickup", CollectableItem.CollectableType.Money, 50f, new Vector3(0f, 1f, -22f));
 		Pickup("CrystalPickup", CollectableItem.CollectableType.Diamond, 5f, new Vector3(0f, 1f, -18f));
 		Pickup("FuelPickup", CollectableItem.CollectableType.Fuel, 10f, new Vector3(0f, 1f, -14f));
-		Zone("LeaveZone", WorldBorder.BorderType.Leave, new Vector3(0f, 1f, -70f));
-		Zone("ReturnZone", WorldBorder.BorderType.Return, new Vector3(-60f, 1f, -40f)).ReturnPoint = new Vector3(0f, 0f, -40f);
-		Zone("DeathZone", WorldBorder.BorderType.Death, new Vector3(60f, 1f, -40f));
+		Zone("LeaveZone", WorldBorder.BorderType.Leave, new Vector3(0f, 1f, -175f));
+		Zone("ReturnZone", WorldBorder.BorderType.Return, new Vector3(-175f, 1f, -40f)).ReturnPoint = new Vector3(0f, 0f, -40f);
+		Zone("DeathZone", WorldBorder.BorderType.Death, new Vector3(175f, 1f, -40f));
 		var spawn = new GameObject("RespPoint").AddComponent<EnemyRespPoint>();
 		spawn.Points = new List<Vector3> { new Vector3(10f, 30f, 60f), new Vector3(-20f, 3f, 80f), new Vector3(500f, 10f, 500f) };
 	}

@@ -29,11 +29,12 @@ public static class HangarScene
 		var techno = Techno(canvas);
 		start.Screens = new AbstractScreen[] { shop, techno };
 
+		// Each menu button holds its label.
 		var menu = Build.Ui("MainMenu", canvas).transform;
-		Build.Button("ShopButton", menu, delegate { shop.Show(); });
-		Build.Button("UpgradeButton", menu, delegate { techno.Show(); });
-		Build.Button("DuelButton", menu, delegate { StaticController.LoadLevel.Load("Duel"); });
-		Build.Button("PolygonButton", menu, delegate { StaticController.LoadLevel.Load("Polygon"); });
+		Build.Button("ShopButton", menu, delegate { shop.Show(); }).gameObject.AddComponent<Text>().text = "SHOP";
+		Build.Button("UpgradeButton", menu, delegate { techno.Show(); }).gameObject.AddComponent<Text>().text = "UPGRADES";
+		Build.Button("DuelButton", menu, delegate { StaticController.LoadLevel.Load("Duel"); }).gameObject.AddComponent<Text>().text = "DUEL";
+		Build.Button("PolygonButton", menu, delegate { StaticController.LoadLevel.Load("Polygon"); }).gameObject.AddComponent<Text>().text = "POLYGON";
 
 		var popup = Build.Ui<PopupWindow>("PopupWindow", canvas);
 		popup.Title = Build.Text("PopupTitle", popup.transform);

@@ -39,11 +39,11 @@ public class Session
 			case "drag":
 				var target = Find(words[1]);
 				var delta = new Vector2(Number(words[2]), Number(words[3]));
-				Host.BeginDrag(target, Vector2.zero);
-				Host.Drag(target, delta, delta);
+				Host.BeginDrag(target);
+				Host.Drag(target, delta);
 				return string.Empty;
 			case "release":
-				Host.EndDrag(Find(words[1]), Vector2.zero);
+				Host.EndDrag(Find(words[1]));
 				return string.Empty;
 			case "wait":
 				Host.Run(Number(words[1]));
@@ -165,11 +165,13 @@ public class Session
 
 	static string Format(object value)
 	{
+		if (value == null)
+			return "null";
 		if (value is IList)
 		{
 			var items = new StringBuilder("[");
 			foreach (var item in (IList)value)
-				items.Append(items.Length > 1 ? ", " : string.Empty).Append(item == null ? "null" : Format(item));
+				items.Append(items.Length > 1 ? ", " : string.Empty).Append(Format(item));
 			return items.Append(']').ToString();
 		}
 		var obj = value as UnityEngine.Object;

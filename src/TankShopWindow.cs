@@ -26,6 +26,7 @@ public class TankShopWindow : AbstractScreen
 	public override void Init()
 	{
 		base.Init();
+		ShowCurrentTank();
 	}
 
 	public override void Show(object[] args = null)

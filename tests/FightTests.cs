@@ -103,19 +103,19 @@ public class FightTests
 	{
 		var game = Duel();
 		var player = Tank("PlayerTank");
-		player.transform.position = new Vector3(0f, 0.05f, -70f);
+		player.transform.position = new Vector3(0f, 0.05f, -175f);
 		game.Run("wait 1.5");
 		Assert.Contains("WarningMessage: You are leaving the battle zone! 9", Session.Screen());
-		player.transform.position = new Vector3(0f, 0.05f, -50f);
+		player.transform.position = new Vector3(0f, 0.05f, -150f);
 		game.Run("wait 10");
 		Assert.DoesNotContain("WarningMessage", Session.Screen());
 		Assert.True(player.isActive);
 
-		player.transform.position = new Vector3(-60f, 0.05f, -40f);
+		player.transform.position = new Vector3(-175f, 0.05f, -40f);
 		game.Run("wait 1.5");
-		Assert.True(player.transform.position.x > -59f);
+		Assert.True(player.transform.position.x > -174f);
 
-		player.transform.position = new Vector3(0f, 0.05f, -70f);
+		player.transform.position = new Vector3(0f, 0.05f, -175f);
 		game.Run("wait 10.5");
 		Assert.False(player.isActive);
 	}
@@ -135,13 +135,13 @@ public class FightTests
 		Assert.Contains("FightMedalText: +", Session.Screen());
 		Assert.Equal(1, PlayerStatsCounter.GetStat(PlayerStatsCounter.StatType.CollectCoin));
 		Assert.Equal(7f, PlayerInfo.Get(PlayerInfo.Param.Money));
-		player.transform.position = new Vector3(60f, 0.05f, -40f);
+		player.transform.position = new Vector3(175f, 0.05f, -40f);
 		game.Run("release Joystick", "wait 2.5", "click GameOverLeft", "wait 0.1");
 
 		Assert.Equal(57f, PlayerInfo.Get(PlayerInfo.Param.Money));
 		Assert.Equal(5f, PlayerInfo.Get(PlayerInfo.Param.PremiumMoney));
 		Assert.Equal(13f, PlayerInfo.Get(PlayerInfo.Param.Fuel));
-		Tank("PlayerTank").transform.position = new Vector3(60f, 0.05f, -40f);
+		Tank("PlayerTank").transform.position = new Vector3(175f, 0.05f, -40f);
 		game.Run("wait 2.5", "click GameOverRight", "wait 0.1");
 		Assert.Equal(57f, PlayerInfo.Get(PlayerInfo.Param.Money));
 	}
@@ -150,7 +150,7 @@ public class FightTests
 	public void ThePlayersDeathShowsTheGameOverWindowWhoseButtonLeadsToTheHangar()
 	{
 		var game = Duel();
-		Tank("PlayerTank").transform.position = new Vector3(60f, 0.05f, -40f);
+		Tank("PlayerTank").transform.position = new Vector3(175f, 0.05f, -40f);
 		game.Run("wait 2.5");
 
 		Assert.Equal(0f, Time.timeScale);

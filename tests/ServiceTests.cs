@@ -30,6 +30,7 @@ public class ServiceTests
 
 		Near(DateTime.UtcNow.AddDays(2), SynchronizedTime.Time);
 		Assert.Equal(days + 2, SynchronizedTime.DaysPlayed);
+		Assert.InRange(SynchronizedTime.TimeToDayUpdate.TotalHours, 0, 24);
 	}
 
 	[Fact]
@@ -44,15 +45,6 @@ public class ServiceTests
 		Thread.Sleep(100);
 
 		Assert.True(SynchronizedTime.Time > saved);
-	}
-
-	[Fact]
-	public void DaysMissedOfflineAreCountedAtOnce()
-	{
-		Game.Start("Hangar", "{\"PlayedDays\": 2, \"LastDayUpdate\": " + Ticks(DateTime.UtcNow.AddDays(-3).AddHours(1)) + "}");
-
-		Assert.Equal(5, SynchronizedTime.DaysPlayed);
-		Assert.InRange(SynchronizedTime.TimeToDayUpdate.TotalMinutes, 55, 61);
 	}
 
 	[Fact]

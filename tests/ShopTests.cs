@@ -17,7 +17,9 @@ public class ShopTests
 		Assert.Contains("TankName: Warden\nTankDescription: A medium tank, faster and better armored than the starter.\nTankAction: TANK SELECTED", Session.Screen());
 		Assert.Contains("BoughtTitle: NEW TANK!", Session.Screen());
 		game.Run("quit");
-		Game.Restart("Hangar").Run("click ShopButton", "click TankRow1");
+		game = Game.Restart("Hangar");
+		Assert.Equal(1, Game.Get<TankSkinController>("HangarTank(Clone)").TankID);
+		game.Run("click ShopButton", "click TankRow1");
 		Assert.Contains("TankAction: TANK SELECTED", Session.Screen());
 		Assert.Equal(new[] { 0, 1 }, StaticData.BoughtTanks);
 	}

@@ -153,25 +153,28 @@ namespace UnityEngine
 				button.onClick.Invoke();
 		}
 
-		public static void BeginDrag(GameObject target, Vector2 position)
+		public static void BeginDrag(GameObject target)
 		{
-			var data = new PointerEventData();
+			if (!target.activeInHierarchy)
+				return;
 			foreach (var handler in target.GetComponents<IBeginDragHandler>())
-				handler.OnBeginDrag(data);
+				handler.OnBeginDrag(new PointerEventData());
 		}
 
-		public static void Drag(GameObject target, Vector2 position, Vector2 delta)
+		public static void Drag(GameObject target, Vector2 delta)
 		{
-			var data = new PointerEventData { delta = delta };
+			if (!target.activeInHierarchy)
+				return;
 			foreach (var handler in target.GetComponents<IDragHandler>())
-				handler.OnDrag(data);
+				handler.OnDrag(new PointerEventData { delta = delta });
 		}
 
-		public static void EndDrag(GameObject target, Vector2 position)
+		public static void EndDrag(GameObject target)
 		{
-			var data = new PointerEventData();
+			if (!target.activeInHierarchy)
+				return;
 			foreach (var handler in target.GetComponents<IEndDragHandler>())
-				handler.OnEndDrag(data);
+				handler.OnEndDrag(new PointerEventData());
 		}
 
 		internal static void LoadScene(string name)
