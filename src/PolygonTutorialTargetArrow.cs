@@ -79,12 +79,17 @@ public class PolygonTutorialTargetArrow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Follows the target each physics tick and fades out once the target leaves the hierarchy.
+	/// Follows the target each physics tick and fades out once the target leaves the hierarchy or
+	/// is destroyed.
 	/// </summary>
 	private void FixedUpdate()
 	{
 		if (_target == null)
 		{
+			if (_show)
+			{
+				Hide();
+			}
 			return;
 		}
 

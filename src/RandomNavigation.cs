@@ -39,13 +39,12 @@ public class RandomNavigation : MonoBehaviour
 			localPoint += localPoint.normalized * addDistance;
 
 			float side = Random.Range(-deltaSide, deltaSide);
-			// The perpendicular of (x, z) is (z, -x), so the radial offset added above is replaced
-			// here and only the sideways offset remains.
-			localPoint = new Vector3(localPoint.z, 0f, -localPoint.x).normalized * side;
+			// The perpendicular of (x, z) is (z, -x), so the sideways offset is added to the radial one.
+			localPoint += new Vector3(localPoint.z, 0f, -localPoint.x).normalized * side;
 
 			// Area mask 1 limits sampling to the first nav-mesh area; the search radius is
 			// deltaDistance.
-			if (NavMesh.SamplePosition(point + localPoint, out hit, deltaDistance, 1))
+			if (NavMesh.SamplePosition(basePoint + localPoint, out hit, deltaDistance, 1))
 			{
 				return hit.position;
 			}

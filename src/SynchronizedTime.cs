@@ -114,6 +114,7 @@ public class SynchronizedTime : MonoBehaviour
 		// если произошло обнуление экстраполятора
 		if(curentTime < _lastTimerTime)
 		{
+			_lastTimerTime = curentTime;
 			return;
 		}
 
@@ -128,19 +129,18 @@ public class SynchronizedTime : MonoBehaviour
 
 	IEnumerator SynchronizeCoroutine()
 	{
-		WWW request = new WWW("http://api.dordevel.org/timestamp.php");
-
 		var tryDelay = new WaitForSeconds(5);
 
 		while (!Synchronized)
 		{
-			// The one request is only yielded again on retry, so a failed or unparsable response
-			// is read again rather than refetched.
+			// Each try sends a new request, so a failed or unparsable response is fetched again.
+			WWW request = new WWW("http://api.dordevel.org/timestamp.php");
 			yield return request;
 
 			// Get values from server
 			long serverTime = 0;
 			long.TryParse(request.text, out serverTime);
+			request.Dispose();
 
 			// Seconds since 1970 are turned into a DateTime, e.g. 86400 gives 2 January 1970.
 			if(serverTime > 0)

@@ -526,7 +526,7 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
                 RaycastHit hit;
                 // A second ray starting 5 units ahead is tried when the first one's hit is not the
                 // target.
-                if (Physics.Raycast(_tankController.center, iDirect, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14))
+                if ((Physics.Raycast(_tankController.center, iDirect, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)) && targetList[c].HasCollider(hit.collider))
                     || Physics.Raycast(_tankController.center + iDirect.normalized * 5, iDirect, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)))
                 {
                     // hit holds the ray that fired last; the distance from the hit orders the

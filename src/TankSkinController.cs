@@ -79,6 +79,11 @@ public class TankSkinController : MonoBehaviour
 		Refresh();
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(_currentBodyMaterial);
+	}
+
 	public void Refresh()
 	{
 		// Starts by assuming every shown bonus is stale; cards still equipped are removed from

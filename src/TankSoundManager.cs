@@ -154,6 +154,8 @@ public class TankSoundManager : MonoBehaviour {
                 if (soundKoef < MOVE_MIN)
                     return 0;
                 // Move volume rises from koef 1 to koef 3, reached at full forward input.
+                if (soundKoef > 3)
+                    return 1;
                 return (soundKoef - MOVE_MIN) / (3 - MOVE_MIN);
         }
         return 0;

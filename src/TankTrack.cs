@@ -99,6 +99,10 @@ public class TankTrack : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        Destroy(_gsncMaterial);
+    }
+
     public void TrackMove(float value) {
         _trackOffset.y += value;
 

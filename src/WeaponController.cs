@@ -47,10 +47,10 @@ public class WeaponController : MonoBehaviour {
     /// <summary>
     /// Returns the remaining reload as a fraction of the full reload, for example 0.5 when 1 of 2
     /// seconds is left. The fraction goes negative once the timer has run out, because LateUpdate
-    /// keeps subtracting, and it is 1 for a place that has no entry.
+    /// keeps subtracting, and it is 1 for a place that has no entry or no weapon.
     /// </summary>
     public float ShotDelay(Weapon.WeaponPlace place) {
-        if (this._currentDelay.ContainsKey(place)) {
+        if (this._currentDelay.ContainsKey(place) && this._shotDelay[place] > 0) {
             return this._currentDelay[place] / this._shotDelay[place];
         }
         return 1;

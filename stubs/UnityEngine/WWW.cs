@@ -30,6 +30,13 @@ namespace UnityEngine
 			get { return _isDone ? _text : string.Empty; }
 		}
 
+		/// <summary>
+		/// Nothing is left to free: the response is released once its body is read.
+		/// </summary>
+		public void Dispose()
+		{
+		}
+
 		internal bool Finish()
 		{
 			_request.Wait(TimeSpan.FromSeconds(10));
