@@ -92,9 +92,9 @@ public class GameController : MonoBehaviour
 
 	public static void ObjectDestroyed(DestroybleObject obj, DestroybleObject sender)
 	{
-		if (PolygonTutorial.instantiate != null)
+		if (PolygonTutorial.instance != null)
 		{
-			PolygonTutorial.instantiate.OnTargetDestroy(obj);
+			PolygonTutorial.instance.OnTargetDestroy(obj);
 		}
 		if (PolygonTutorial.isActive)
 		{

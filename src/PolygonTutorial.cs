@@ -7,7 +7,7 @@ public class PolygonTutorial : TutorialController
 {
 	public static bool isActive { get; private set; }
 
-	public static PolygonTutorial instantiate;
+	public static PolygonTutorial instance;
 	public WorldController WorldController;
 	public WorldMissionController WorldMissionController;
 
@@ -98,7 +98,7 @@ public class PolygonTutorial : TutorialController
 		SniperButtonMessage.InstantHide();
 		// The static reference is set only when the tutorial is active; an inactive tutorial
 		// leaves it untouched.
-		instantiate = this;
+		instance = this;
 	}
 	public override void StartTutorial()
 	{
@@ -488,7 +488,7 @@ public class PolygonTutorial : TutorialController
 	/// </summary>
 	private void OnDestroy()
 	{
-		instantiate = null;
+		instance = null;
 		isActive = false;
 	}
 }

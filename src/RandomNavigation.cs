@@ -3,21 +3,21 @@ using UnityEngine.AI;
 
 public class RandomNavigation : MonoBehaviour
 {
-	private static RandomNavigation _instantiate;
+	private static RandomNavigation _instance;
 
 	/// <summary>
 	/// Returns false when no instance exists, so every point counts as out of bounds.
 	/// </summary>
 	public static bool CheckBorder(Vector3 point)
 	{
-		if (_instantiate == null)
+		if (_instance == null)
 		{
 			return false;
 		}
 
 		// Each edge is written as a·x + b·z + c = 0 from GetKoef: the left and right edges are solved
 		// for x, the top and bottom edges for z.
-		if (point.x > (-_instantiate._leftKoef.y * point.z - _instantiate._leftKoef.z) / _instantiate._leftKoef.x && point.x < (-_instantiate._rightKoef.y * point.z - _instantiate._rightKoef.z) / _instantiate._rightKoef.x && point.z < (-_instantiate._topKoef.x * point.x - _instantiate._topKoef.z) / _instantiate._topKoef.y && point.z > (-_instantiate._botKoef.x * point.x - _instantiate._botKoef.z) / _instantiate._botKoef.y)
+		if (point.x > (-_instance._leftKoef.y * point.z - _instance._leftKoef.z) / _instance._leftKoef.x && point.x < (-_instance._rightKoef.y * point.z - _instance._rightKoef.z) / _instance._rightKoef.x && point.z < (-_instance._topKoef.x * point.x - _instance._topKoef.z) / _instance._topKoef.y && point.z > (-_instance._botKoef.x * point.x - _instance._botKoef.z) / _instance._botKoef.y)
 		{
 			return true;
 		}
@@ -55,7 +55,7 @@ public class RandomNavigation : MonoBehaviour
 
 	public static Vector3 center
 	{
-		get { return _instantiate == null ? Vector3.zero : _instantiate.Center.position; }
+		get { return _instance == null ? Vector3.zero : _instance.Center.position; }
 	}
 
 	public Transform LeftTop;
@@ -72,7 +72,7 @@ public class RandomNavigation : MonoBehaviour
 
 	private void Awake()
 	{
-		_instantiate = this;
+		_instance = this;
 		_leftKoef = GetKoef(LeftTop.position, LeftBot.position);
 		_rightKoef = GetKoef(RightTop.position, RightBot.position);
 		_topKoef = GetKoef(LeftTop.position, RightTop.position);
@@ -94,6 +94,6 @@ public class RandomNavigation : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		_instantiate = null;
+		_instance = null;
 	}
 }

@@ -10,7 +10,7 @@ public class StaticController : MonoBehaviour
 	public static BulletController BulletController;
 	public static CollectableItemsController CollectableItemsController;
 	public static LoadLevel LoadLevel;
-	private static StaticController _instantiate;
+	private static StaticController _instance;
 
 	/// <summary>
 	/// Each shared object is created only when missing, so repeated calls are cheap and rebuild
@@ -18,16 +18,16 @@ public class StaticController : MonoBehaviour
 	/// </summary>
 	public static void Load()
 	{
-		if (_instantiate == null)
+		if (_instance == null)
 		{
-			_instantiate = (Instantiate(Resources.Load("Prefab/Game/StaticController")) as GameObject).GetComponent<StaticController>();
+			_instance = (Instantiate(Resources.Load("Prefab/Game/StaticController")) as GameObject).GetComponent<StaticController>();
 			// The root survives scene loads; pools parented under it live as long as it does.
-			DontDestroyOnLoad(_instantiate.gameObject);
+			DontDestroyOnLoad(_instance.gameObject);
 		}
 		if (LoadLevel == null)
 		{
 			LoadLevel = (Instantiate(Resources.Load("Prefab/LoadLevel")) as GameObject).GetComponent<LoadLevel>();
-			LoadLevel.transform.parent = _instantiate.transform;
+			LoadLevel.transform.parent = _instance.transform;
 		}
 		if (Camera == null)
 		{
@@ -41,19 +41,19 @@ public class StaticController : MonoBehaviour
 		if (ExplosionController == null)
 		{
 			ExplosionController = (Instantiate(Resources.Load("Prefab/Game/ExplosionController")) as GameObject).GetComponent<ExplosionController>();
-			ExplosionController.transform.parent = _instantiate.transform;
+			ExplosionController.transform.parent = _instance.transform;
 			ExplosionController.Load();
 		}
 		if (BulletController == null)
 		{
 			BulletController = (Instantiate(Resources.Load("Prefab/Game/BulletController")) as GameObject).GetComponent<BulletController>();
-			BulletController.transform.parent = _instantiate.transform;
+			BulletController.transform.parent = _instance.transform;
 			BulletController.Load();
 		}
 		if (CollectableItemsController == null)
 		{
 			CollectableItemsController = (Instantiate(Resources.Load("Prefab/Game/CollectableItemsController")) as GameObject).GetComponent<CollectableItemsController>();
-			CollectableItemsController.transform.parent = _instantiate.transform;
+			CollectableItemsController.transform.parent = _instance.transform;
 			CollectableItemsController.Load();
 		}
 	}
@@ -62,7 +62,7 @@ public class StaticController : MonoBehaviour
 	{
 		// Reparents under the persistent root so the camera survives when the scene object it was
 		// attached to is destroyed.
-		Camera.transform.parent = _instantiate.transform;
+		Camera.transform.parent = _instance.transform;
 		// 75 is the default field of view that ReturnCamera restores.
 		Camera.fieldOfView = 75f;
 		if (CameraBlur != null)

@@ -10,7 +10,7 @@ using Dordevel;
 /// </summary>
 public class SynchronizedTime : MonoBehaviour
 {
-	static SynchronizedTime _instantinate;
+	static SynchronizedTime _instance;
 
 	DateTime _currentTime;
 
@@ -31,11 +31,11 @@ public class SynchronizedTime : MonoBehaviour
 	/// </summary>
 	public static void Init()
 	{
-		if (_instantinate)
+		if (_instance)
 			return;
 
-		_instantinate = new GameObject("SynchronizedTime").AddComponent<SynchronizedTime>();
-		_instantinate.Load();
+		_instance = new GameObject("SynchronizedTime").AddComponent<SynchronizedTime>();
+		_instance.Load();
 		Initialized = true;
 	}
 
@@ -85,24 +85,24 @@ public class SynchronizedTime : MonoBehaviour
 
 	public static void Save()
 	{
-		if (_instantinate == null)
+		if (_instance == null)
 			return;
 
 		// Reading Time here first brings the clock up to date, so the saved ticks and timer value
 		// match.
 		SavePrefs.Set("LastSynchroTime", Time.Ticks, true);
-		SavePrefs.Set("LastTimerTime", _instantinate._lastTimerTime, true);
+		SavePrefs.Set("LastTimerTime", _instance._lastTimerTime, true);
 
-		SavePrefs.SetInt("PlayedDays", _instantinate._playedDays, true);
-		SavePrefs.Set("LastDayUpdate", _instantinate._nextDayUpdate.Ticks, true);
+		SavePrefs.SetInt("PlayedDays", _instance._playedDays, true);
+		SavePrefs.Set("LastDayUpdate", _instance._nextDayUpdate.Ticks, true);
 	}
 
 	public static DateTime Time
 	{
 		get
 		{
-			_instantinate.UpdateTime();
-			return _instantinate._currentTime;
+			_instance.UpdateTime();
+			return _instance._currentTime;
 		}
 	}
 
@@ -118,13 +118,13 @@ public class SynchronizedTime : MonoBehaviour
 			return;
 		}
 
-		_currentTime = _currentTime.AddMilliseconds(curentTime - _instantinate._lastTimerTime);
+		_currentTime = _currentTime.AddMilliseconds(curentTime - _lastTimerTime);
 		_lastTimerTime = curentTime;
 	}
 
 	public static void TimeForward(float seconds)
 	{
-		_instantinate._currentTime = Time.AddSeconds(seconds);
+		_instance._currentTime = Time.AddSeconds(seconds);
 	}
 
 	IEnumerator SynchronizeCoroutine()
@@ -213,7 +213,7 @@ public class SynchronizedTime : MonoBehaviour
 		get
 		{
 			RefreshDays();
-			return _instantinate._playedDays;
+			return _instance._playedDays;
 		}
 	}
 
@@ -223,10 +223,10 @@ public class SynchronizedTime : MonoBehaviour
 	/// </summary>
 	static void RefreshDays()
 	{
-		while (_instantinate._nextDayUpdate < Time)
+		while (_instance._nextDayUpdate < Time)
 		{
-			_instantinate._playedDays++;
-			_instantinate._nextDayUpdate = _instantinate._nextDayUpdate.AddDays(1);
+			_instance._playedDays++;
+			_instance._nextDayUpdate = _instance._nextDayUpdate.AddDays(1);
 		}
 	}
 
@@ -235,7 +235,7 @@ public class SynchronizedTime : MonoBehaviour
 		get
 		{
 			RefreshDays();
-			return _instantinate._nextDayUpdate - Time;
+			return _instance._nextDayUpdate - Time;
 		}
 	}
 }

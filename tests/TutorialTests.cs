@@ -11,7 +11,7 @@ public class TutorialTests
 		var game = Game.Start("Polygon", "{\"HungarTutorial\": 7}");
 		game.Run("wait 1");
 		Assert.False(PolygonTutorial.isActive);
-		Assert.Null(PolygonTutorial.instantiate);
+		Assert.Null(PolygonTutorial.instance);
 		Assert.DoesNotContain("BaseControlMessageText", Session.Screen());
 		Assert.True(Game.Get<TankController>("TargetTank0").isActive);
 	}
