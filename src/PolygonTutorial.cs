@@ -52,18 +52,18 @@ public class PolygonTutorial : TutorialController
 		base.Init();
 		// The saved value selects the entry point: 5 or less starts at driving (step 0), 6 resumes
 		// at the sniper lesson (step 9), 7 or more disables the tutorial entirely.
-		int kart = SavePrefs.GetInt("HungarTutorial");
-		if (kart <= 5)
+		int savedStep = SavePrefs.GetInt("HungarTutorial");
+		if (savedStep <= 5)
 		{
 			_step = 0;
 		}
 
-		if (kart > 5 && kart < 7)
+		if (savedStep > 5 && savedStep < 7)
 		{
 			_step = 9;
 		}
 
-		if (kart >= 7)
+		if (savedStep >= 7)
 		{
 			Active = false;
 		}

@@ -206,18 +206,18 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
             }
         }
 
-        List<int> Cards = new List<int>();
+        List<int> skinCards = new List<int>();
         for (int c = 0; c < CardList.Cards.Count; c++)
         {
             if (CardList.Cards[c].Type == Card.CardType.Skin && CardList.Cards[c].Value == player.TankID)
             {
-                Cards.Add(c);
+                skinCards.Add(c);
             }
         }
 
         // Throws if no skin card exists for TankID, because Random.Range(0, 0) returns 0 and the
         // list is empty.
-        player.EquipedCards.Add(Cards[Random.Range(0, Cards.Count)]);
+        player.EquipedCards.Add(skinCards[Random.Range(0, skinCards.Count)]);
     }
 
     void LateUpdate()
@@ -404,10 +404,10 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
         }
 
 
-        NavMeshPath _path = new NavMeshPath();
+        NavMeshPath path = new NavMeshPath();
 
         // corners[0] is the start, so at least two corners are needed to read corners[1].
-        if (NavMesh.CalculatePath(transform.position, moveTarget, NavMesh.AllAreas, _path) && _path.corners.Length >= 2)
+        if (NavMesh.CalculatePath(transform.position, moveTarget, NavMesh.AllAreas, path) && path.corners.Length >= 2)
         {
 
         }
@@ -434,9 +434,9 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
 
         // Gas falls as the next corner moves off the hull's forward axis, and goes negative when
         // the corner lies behind.
-        gasInput = Vector3.Dot(transform.forward, (_path.corners[1] - transform.position).normalized) * Mathf.Min(_nearSpeedKoef, _normalSpeedKoef);
+        gasInput = Vector3.Dot(transform.forward, (path.corners[1] - transform.position).normalized) * Mathf.Min(_nearSpeedKoef, _normalSpeedKoef);
 
-        steerInput = Vector3.Dot(transform.right, (_path.corners[1] - transform.position).normalized);
+        steerInput = Vector3.Dot(transform.right, (path.corners[1] - transform.position).normalized);
         steerInput *= 2;
         if (steerInput > 1) steerInput = 1;
 
@@ -520,14 +520,14 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
         for (int c = 0; c < targetList.Count; c++)
         {
             if (!targetList[c].isActive || targetList[c] == _tankController) continue;
-            var iDirect = targetList[c].center - _tankController.center;
-            if (iDirect.magnitude < SeekDistance)
+            var targetDirection = targetList[c].center - _tankController.center;
+            if (targetDirection.magnitude < SeekDistance)
             {
                 RaycastHit hit;
                 // A second ray starting 5 units ahead is tried when the first one's hit is not the
                 // target.
-                if ((Physics.Raycast(_tankController.center, iDirect, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)) && targetList[c].HasCollider(hit.collider))
-                    || Physics.Raycast(_tankController.center + iDirect.normalized * 5, iDirect, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)))
+                if ((Physics.Raycast(_tankController.center, targetDirection, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)) && targetList[c].HasCollider(hit.collider))
+                    || Physics.Raycast(_tankController.center + targetDirection.normalized * 5, targetDirection, out hit, SeekDistance, (1 << 0) | (1 << 8) | (1 << 11) | (1 << 14)))
                 {
                     // hit holds the ray that fired last; the distance from the hit orders the
                     // candidates.
@@ -795,14 +795,14 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
                             var distance = (transform.position - hp[0]).magnitude;
                             for (int c = 0; c < hp.Count; c++)
                             {
-                                var distanceC = (transform.position - hp[c]).magnitude;
+                                var packDistance = (transform.position - hp[c]).magnitude;
                                 // Seen in the last 5 seconds, the target's distance from each pack
                                 // counts in its favour, so packs far from the enemy win.
-                                if (_lastTargetTime < 5) distanceC -= (_lastTargetPosition - hp[c]).magnitude;
-                                if (distanceC < distance)
+                                if (_lastTargetTime < 5) packDistance -= (_lastTargetPosition - hp[c]).magnitude;
+                                if (packDistance < distance)
                                 {
                                     nearIndex = c;
-                                    distance = distanceC;
+                                    distance = packDistance;
                                 }
                             }
 

@@ -332,9 +332,9 @@ public class TankPhysics : MonoBehaviour {
         }
         // Negative speed factor together with the turn term sets scroll direction and amount per
         // step.
-        float _trackSpeed = (Rigidbody.velocity.magnitude / -_maxSpeed) - (Mathf.Abs(dir.x) * (_TRACKMOVEKOEF));
-        LeftTrack.TrackMove(moveTracks.x * _trackSpeed);
-        RightTrack.TrackMove(moveTracks.y * _trackSpeed);
+        float trackSpeed = (Rigidbody.velocity.magnitude / -_maxSpeed) - (Mathf.Abs(dir.x) * (_TRACKMOVEKOEF));
+        LeftTrack.TrackMove(moveTracks.x * trackSpeed);
+        RightTrack.TrackMove(moveTracks.y * trackSpeed);
     }
 
     /// <summary>
@@ -372,15 +372,15 @@ public class TankPhysics : MonoBehaviour {
 
 
         // чтобы вертикальное прицеливание было однозначно связано с наклоном камеры, надо чтобы башня была ровно направлена в направлении танка
-        Vector3 HeadRotateTarget;
+        Vector3 headRotateTarget;
         if (_cameraControll != null && WorldController.FightUi.AutoTargetController.PlayerCurrentTarget != null) {
             Vector3 dir = transform.forward;
             dir.y = 0;
             dir.Normalize();
-            HeadRotateTarget = _tankController.center + dir * 200f;
+            headRotateTarget = _tankController.center + dir * 200f;
         }
         else
-            HeadRotateTarget = target;
+            headRotateTarget = target;
 
         // Head yaw is reset every step, so only the guns rotate toward the target.
         Head.localEulerAngles = Vector3.zero;
@@ -437,9 +437,9 @@ public class TankPhysics : MonoBehaviour {
     /// axis is zero.
     /// </summary>
     public static Quaternion RotateAround(Quaternion old, float angle, Vector3 axis) {
-        float fTemp = angle * (0.017453292f);
-        float fSinAngle = Mathf.Sin(fTemp / 2);
-        float fCosAngle = Mathf.Cos(fTemp / 2);
+        float radians = angle * (0.017453292f);
+        float fSinAngle = Mathf.Sin(radians / 2);
+        float fCosAngle = Mathf.Cos(radians / 2);
         old.x = axis.x == 0 ? old.x : axis.x * fSinAngle;
         old.y = axis.y == 0 ? old.y : axis.y * fSinAngle;
         old.z = axis.z == 0 ? old.z : axis.z * fSinAngle;

@@ -169,12 +169,12 @@ public class TankSkinController : MonoBehaviour
 		}
 
 		// Weapon places with no equipped card lose their old model.
-		foreach (var wepon in _haveWeapon)
+		foreach (var weapon in _haveWeapon)
 		{
-			if (!wepon.Value && WeaponObject[wepon.Key] != null)
+			if (!weapon.Value && WeaponObject[weapon.Key] != null)
 			{
-				Destroy(WeaponObject[wepon.Key].gameObject);
-				WeaponObject[wepon.Key] = null;
+				Destroy(WeaponObject[weapon.Key].gameObject);
+				WeaponObject[weapon.Key] = null;
 			}
 		}
 

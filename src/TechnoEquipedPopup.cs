@@ -39,22 +39,22 @@ public class TechnoEquipedPopup : MonoBehaviour
 	public void Show(Technology tech, int level)
 	{
 		var weapon = Weapon.WeaponType.Maingun;
-		// fromParams uses current levels, which already include the upgrade.
-		var fromParams = TechnoTankParamField.GetPrams(StaticData.Technologies[StaticData.PlayerParams.TankID], weapon);
+		// newParams uses current levels, which already include the upgrade.
+		var newParams = TechnoTankParamField.GetPrams(StaticData.Technologies[StaticData.PlayerParams.TankID], weapon);
 
-		var moreTech = new int[StaticData.Technologies[StaticData.PlayerParams.TankID].Length];
-		for (int i = 0; i < moreTech.Length; i++)
+		var oldTechnologies = new int[StaticData.Technologies[StaticData.PlayerParams.TankID].Length];
+		for (int i = 0; i < oldTechnologies.Length; i++)
 		{
-			moreTech[i] = StaticData.Technologies[StaticData.PlayerParams.TankID][i];
+			oldTechnologies[i] = StaticData.Technologies[StaticData.PlayerParams.TankID][i];
 			if (i == tech.ID)
 			{
 				// Subtracting one level from the upgraded tech gives the stats from before the
 				// upgrade.
-				moreTech[i]--;
+				oldTechnologies[i]--;
 			}
 		}
 
-		var toParams = TechnoTankParamField.GetPrams(moreTech, weapon);
+		var oldParams = TechnoTankParamField.GetPrams(oldTechnologies, weapon);
 
 		TankStat.StatType statType;
 		switch (tech.TechnoType)
@@ -88,7 +88,7 @@ public class TechnoEquipedPopup : MonoBehaviour
 
 		// Old value first, then new value, both as fractions of the stat's MaxValue.
 		Show(tech.BigIcon, level, Localizator.s(statParams.Type.ToString()),
-			toParams[statType] / statParams.MaxValue, fromParams[statType] / statParams.MaxValue,
+			oldParams[statType] / statParams.MaxValue, newParams[statType] / statParams.MaxValue,
 			statParams.Icon);
 	}
 
@@ -109,9 +109,9 @@ public class TechnoEquipedPopup : MonoBehaviour
 		// The gain is shown in percent points, for example 0.40 to 0.45 shows "+5".
 		StatDelta.text = "+" + ((newValue - value) * 100).ToString("F0");
 
-		var temp = StatDelta.color;
-		temp.a = 1f;
-		StatDelta.color = temp;
+		var color = StatDelta.color;
+		color.a = 1f;
+		StatDelta.color = color;
 		StatDelta.gameObject.SetActive(true);
 		FillOrange.gameObject.SetActive(true);
 

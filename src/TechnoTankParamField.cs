@@ -31,20 +31,20 @@ public class TechnoTankParamField : MonoBehaviour
 		}
 		var paramsNew = GetPrams(technologiesNew, weaponType);
 
-		int icounter = 0;
+		int count = 0;
 		// Relies on StatType values running from 0 without gaps and matching the five entries
 		// GetPrams adds.
 		for (int i = 0; i < paramsCurrent.Count; i++)
 		{
 			var type = (TankStat.StatType)i;
 			var stat = TankParamsList.GetTankStat(type);
-			Elems[icounter].Show(type.ToString(), paramsCurrent[type] / stat.MaxValue, paramsNew[type] / stat.MaxValue, stat.Icon);
-			icounter++;
+			Elems[count].Show(type.ToString(), paramsCurrent[type] / stat.MaxValue, paramsNew[type] / stat.MaxValue, stat.Icon);
+			count++;
 		}
 
-		while (icounter < Elems.Length)
+		while (count < Elems.Length)
 		{
-			Elems[icounter++].Hide();
+			Elems[count++].Hide();
 		}
 	}
 

@@ -57,7 +57,7 @@ public class TechnoWindow : AbstractScreen {
 	/// </summary>
 	public static void CheckDelivery()
 	{
-		long timespan = SynchronizedTime.Time.Ticks;
+		long now = SynchronizedTime.Time.Ticks;
 		if (StaticData.TechnologyDelivery != null)
 		{
 			int technologyID = StaticData.TechnologyDelivery.Key;
@@ -70,7 +70,7 @@ public class TechnoWindow : AbstractScreen {
 			}
 			else
 			{
-				var deliveryTime = new System.TimeSpan(timespan - StaticData.TechnologyDelivery.Value).TotalSeconds;
+				var deliveryTime = new System.TimeSpan(now - StaticData.TechnologyDelivery.Value).TotalSeconds;
 				// Stored level indexes the level being delivered, because the level is raised only
 				// on install.
 				if (deliveryTime >= TechnologiesList.Instance.Technologies[technologyID].Levels[StaticData.Technologies[StaticData.TechnologyDelivery.SecondValue][technologyID]].DeliverySeconds)
@@ -114,16 +114,16 @@ public class TechnoWindow : AbstractScreen {
 
 	public void RefreshListElements()
 	{
-		int icounter = 0;
+		int count = 0;
 		for(int i = 0; i < TechnologiesList.Instance.Technologies.Length; i++)
 		{
-			TechnoListElements[icounter].Show(TechnologiesList.Instance.Technologies[i]);
-			icounter++;
+			TechnoListElements[count].Show(TechnologiesList.Instance.Technologies[i]);
+			count++;
 		}
 
-		while(icounter < TechnoListElements.Length)
+		while(count < TechnoListElements.Length)
 		{
-			TechnoListElements[icounter++].Hide();
+			TechnoListElements[count++].Hide();
 		}
 	}
 
@@ -133,10 +133,10 @@ public class TechnoWindow : AbstractScreen {
 		TechnoInfo.Show(technology);
 		TankParams.Show(technology);
 		// First throws if no list element holds this technology.
-		var toElem = TechnoListElements.First(x => x.Technology.ID == technology.ID);
-		ListElementSelect.position = toElem.transform.position;
+		var element = TechnoListElements.First(x => x.Technology.ID == technology.ID);
+		ListElementSelect.position = element.transform.position;
 		// Reparenting keeps the selection marker on the element if the list moves.
-		ListElementSelect.parent = toElem.transform;
+		ListElementSelect.parent = element.transform;
 		RefreshWarnings();
 
 		// The camera moves only between Show and Hide.

@@ -91,12 +91,12 @@ public class WeaponController : MonoBehaviour {
 
         // When two equipped cards share a place, the later card's weapon replaces the earlier one.
         for (int i = 0; i < this._tankSkin.EquipedCards.Count; i++) {
-            Card tempCard = CardList.Cards[this._tankSkin.EquipedCards[i]];
+            Card card = CardList.Cards[this._tankSkin.EquipedCards[i]];
 
-            if (tempCard.Type != Card.CardType.Weapon)
+            if (card.Type != Card.CardType.Weapon)
                 continue;
 
-            this.CurrentWeapons[WeaponList.Items[tempCard.WeaponType].Place] = WeaponList.Items[tempCard.WeaponType];
+            this.CurrentWeapons[WeaponList.Items[card.WeaponType].Place] = WeaponList.Items[card.WeaponType];
         }
 
         if (this._fightUi != null) {
@@ -429,14 +429,14 @@ public class WeaponController : MonoBehaviour {
     /// parented to the given point.
     /// </summary>
     private void ShootEffect(Weapon.WeaponPlace place, Transform point) {
-        GameObject tempObj = this._shootEffect[place];
-        if (tempObj != null) {
-            tempObj.gameObject.SetActive(false);
-            if (point != tempObj.transform.parent) {
-                tempObj.transform.position = point.position;
-                tempObj.transform.forward = point.forward;
+        GameObject effect = this._shootEffect[place];
+        if (effect != null) {
+            effect.gameObject.SetActive(false);
+            if (point != effect.transform.parent) {
+                effect.transform.position = point.position;
+                effect.transform.forward = point.forward;
             }
-            tempObj.gameObject.SetActive(true);
+            effect.gameObject.SetActive(true);
         }
     }
 }
