@@ -169,7 +169,7 @@ public class PolygonTutorial : TutorialController
 					};
 					MoveMessage.Show(Localizator.s("PilygonTutorial_message2"));
 					MoveAnimation.transform.position = WorldController.FightUi.MoveControl.PointObject.transform.position;
-					MoveAnimation.transform.localEulerAngles = new Vector3(0,0,0);
+					MoveAnimation.transform.localEulerAngles = Vector3.zero;
 					MoveAnimation.SetActive(true);
 					Amplitude.Instance.logEvent("tutorial_joystick");
 				break;

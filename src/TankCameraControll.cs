@@ -14,7 +14,7 @@ public class TankCameraControll : MonoBehaviour, IBeginDragHandler, IEndDragHand
 
 	#region Constants
 
-	private const float _AUTOFOLLOWSPEED = 30.000002f;
+	private const float _AUTOFOLLOWSPEED = 30f;
 
 	private const float _RETURN_DELAY = 1.5f;
 
@@ -329,7 +329,7 @@ public class TankCameraControll : MonoBehaviour, IBeginDragHandler, IEndDragHand
 
 		// The slerp factor is 10 (or 20 when zoomed) × 1.5 × fixedDeltaTime. With a 0.02 s step
 		// that is 0.3 of the gap per step, or 0.6 when zoomed.
-		_cameraTransform.rotation = Quaternion.Slerp(_cameraTransform.rotation, Quaternion.LookRotation(_followTarget.forward, targetUp), (ZoomIsActive ? 20f : 10f) * _RETURN_DELAY * Time.fixedDeltaTime);
+		_cameraTransform.rotation = Quaternion.Slerp(_cameraTransform.rotation, Quaternion.LookRotation(_followTarget.forward, targetUp), (ZoomIsActive ? 20f : 10f) * 1.5f * Time.fixedDeltaTime);
 		
 		if(ZoomIsActive) {
 			_camera.transform.rotation = Quaternion.Slerp(_camera.transform.rotation, Quaternion.LookRotation(_mechController.BinocularsTransform.forward, targetUp), 15f * Time.fixedDeltaTime);

@@ -287,7 +287,7 @@ public class TankController : MapActiveObject {
 			_cameraControll.ZoomAction();
 		}
 
-		(_physics as TankPhysics).DieExplosion();
+		_physics.DieExplosion();
 	}
 
 	/// <summary>

@@ -328,7 +328,7 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
             {
                 // Active behaviors are kept about 12 seconds, Stay only 2, though health changes
                 // can cut either short.
-                _checkBehaviorTimer = 12 + 0;
+                _checkBehaviorTimer = 12;
             }
             else
             {
@@ -864,16 +864,14 @@ public class TankDuelist : MonoBehaviour, IVehicleControl
             case DuelistBehavior.MoveFree:
                 {
                     _normalSpeedKoef = 0.75f;
-                    var point = _staticNavigation.GetFreePoint(transform.position, 20, 80, transform.forward, Random.Range(0.4f, 0.9f));
-                    _moveTarget.position = point;
+                    _moveTarget.position = _staticNavigation.GetFreePoint(transform.position, 20, 80, transform.forward, Random.Range(0.4f, 0.9f));
                     _checkMoveTimer = 10;
                     break;
                 }
             case DuelistBehavior.MoveAround:
                 {
                     _normalSpeedKoef = 0.75f;
-                    var point = _staticNavigation.GetRound(transform.position, 20, 200, transform.forward, 0.75f);
-                    _moveTarget.position = point;
+                    _moveTarget.position = _staticNavigation.GetRound(transform.position, 20, 200, transform.forward, 0.75f);
                     _checkMoveTimer = 10;
                     break;
                 }

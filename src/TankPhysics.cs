@@ -110,7 +110,7 @@ public class TankPhysics : MonoBehaviour {
 
         // Center of mass sits at the body origin; moving it changes how easily the hull tips on
         // slopes.
-        Rigidbody.centerOfMass = new Vector3(0, 0f, 0);
+        Rigidbody.centerOfMass = Vector3.zero;
 
         _lastmoveForward = true;
 
@@ -247,8 +247,7 @@ public class TankPhysics : MonoBehaviour {
             }
         }
 
-        float force = 0f;
-        force = moveVector.y;
+        float force = moveVector.y;
 
         //count constants
         int countGround = 0;
@@ -332,7 +331,7 @@ public class TankPhysics : MonoBehaviour {
         }
         // Negative speed factor together with the turn term sets scroll direction and amount per
         // step.
-        float trackSpeed = (Rigidbody.velocity.magnitude / -_maxSpeed) - (Mathf.Abs(dir.x) * (_TRACKMOVEKOEF));
+        float trackSpeed = (Rigidbody.velocity.magnitude / -_maxSpeed) - (Mathf.Abs(dir.x) * _TRACKMOVEKOEF);
         LeftTrack.TrackMove(moveTracks.x * trackSpeed);
         RightTrack.TrackMove(moveTracks.y * trackSpeed);
     }
@@ -437,7 +436,7 @@ public class TankPhysics : MonoBehaviour {
     /// axis is zero.
     /// </summary>
     public static Quaternion RotateAround(Quaternion old, float angle, Vector3 axis) {
-        float radians = angle * (0.017453292f);
+        float radians = angle * Mathf.Deg2Rad;
         float fSinAngle = Mathf.Sin(radians / 2);
         float fCosAngle = Mathf.Cos(radians / 2);
         old.x = axis.x == 0 ? old.x : axis.x * fSinAngle;

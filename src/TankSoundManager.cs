@@ -164,8 +164,7 @@ public class TankSoundManager : MonoBehaviour {
     private float CalcSoundStateKoef(Vector2 moveVector) {
         // Forward input weighs three times as much as turning: full forward gives 3, full turn
         // alone gives 1.
-        var koef = Mathf.Abs(moveVector.x) + Mathf.Abs(moveVector.y) * 3;
-        return koef;
+        return Mathf.Abs(moveVector.x) + Mathf.Abs(moveVector.y) * 3;
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public class TechnoInfo : MonoBehaviour
 	/// Premium price of finishing a delivery: one unit per 360 remaining seconds, plus one,
 	/// truncated. Example: 1000 s left gives 1000/360 + 1 = 3.78, shown as 3.
 	/// </summary>
-	private const float arriveNowKoef = 0.0027777778f; // 1/360
+	private const float arriveNowKoef = 1f / 360;
 
 	public static TechnoWindow TechnoWindow;
 

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class TutorialGraphicsOptimize : ElementAnimator
 {
 	public Text MessageText;
-	public UnityEngine.UI.Text Dots;
+	public Text Dots;
 	public Button CloseButton;
 	public AnimatedButton ActionButton;
 

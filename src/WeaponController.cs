@@ -431,12 +431,12 @@ public class WeaponController : MonoBehaviour {
     private void ShootEffect(Weapon.WeaponPlace place, Transform point) {
         GameObject effect = this._shootEffect[place];
         if (effect != null) {
-            effect.gameObject.SetActive(false);
+            effect.SetActive(false);
             if (point != effect.transform.parent) {
                 effect.transform.position = point.position;
                 effect.transform.forward = point.forward;
             }
-            effect.gameObject.SetActive(true);
+            effect.SetActive(true);
         }
     }
 }
