@@ -12,7 +12,7 @@ namespace Dordevel
 
 		static SoundList _instance;
 
-		public static AudioClip GetChestId(SoundName name)
+		public static AudioClip GetClip(SoundName name)
 		{
 			if (_instance == null)
 			{

@@ -27,20 +27,20 @@ namespace Dordevel
 			{
 				return;
 			}
-			PlayClip(SoundList.GetChestId((SoundName)Enum.Parse(typeof(SoundName), name)), position, is2D);
+			PlayClip(SoundList.GetClip((SoundName)Enum.Parse(typeof(SoundName), name)), position, is2D);
 		}
 
 		public static void Play(SoundName[] names, Vector3 position)
 		{
 			for (int i = 0; i < names.Length; i++)
 			{
-				PlayClip(SoundList.GetChestId(names[i]), position, false);
+				PlayClip(SoundList.GetClip(names[i]), position, false);
 			}
 		}
 
 		public static void PlayClick()
 		{
-			PlayClip(SoundList.GetChestId(SoundName.Click), Vector3.zero, true);
+			PlayClip(SoundList.GetClip(SoundName.Click), Vector3.zero, true);
 		}
 
 		public static float GetSoundLevel()
